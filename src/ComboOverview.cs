@@ -1,0 +1,130 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ComboOverview : MonoBehaviour
+{
+	private List<InputButton> buttons = new List<InputButton>();
+	public List<InputButton> Buttons { get { return buttons; } }
+	
+	private Material txtUpMaterial;
+	private Material txtDownMaterial;
+	
+	public Color txtUpColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+	public Color txtDownColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+	
+	GameObject _textDesc;
+
+
+
+
+	/// <summary>
+	/// The handler stays registered while enabled; the buttons are built only when CombosAssigned
+	/// arrives, not here.
+	/// </summary>
+	void OnEnable()
+	{
+		EventDispatcher.Instance.AddHandler("CombosAssigned", OnCombosAssigned);
+	}
+	
+	private void OnCombosAssigned(string __eventIndex, object __param)
+	{
+		var container = GetComponent<ScrollingContainer>();
+		// Scrolling cancels every press, so a drag over the list does not also count as a tap.
+		container.scrollHandler += OnScroll;
+		
+		var combos = BallManager.Instance.combos;
+		
+		Transform template = transform.Find("ButtonTemplate");
+		
+		for(int c = 0; c < combos.Count; ++c)
+		{
+			var one = combos[c];
+			Transform button = container.AddEntry(template, one.name);
+			button.Find("NUM").GetComponent<TextMesh>().text = one.score + "p";
+			
+			var txtMesh1 = button.Find("TXT").GetComponent<TextMesh>();
+			txtMesh1.text = one.name;
+			
+			// Both materials are cloned once from the first entry's text material and shared by
+			// every button, so recolouring leaves the template's material untouched.
+			if (txtUpMaterial == null)
+			{
+				txtUpMaterial = new Material(txtMesh1.renderer.sharedMaterial);
+				txtUpMaterial.SetColor ("_Color", txtUpColor); 
+			}
+			if (txtDownMaterial == null)
+			{
+				txtDownMaterial = new Material(txtMesh1.renderer.sharedMaterial);
+				txtDownMaterial.SetColor ("_Color", txtDownColor); 
+			}
+			
+			txtMesh1.renderer.sharedMaterial = txtUpMaterial;
+			
+			var setup = button.GetComponent<InputButton>();
+			setup.enabled   = true;
+			setup.data      = one;
+			setup.SetHandler(OnComboButton);
+			
+			this.buttons.Add(setup);
+		}
+		
+		// The template is gone after this, so CombosAssigned must only be handled once.
+		GameObject.Destroy(template.gameObject);
+	}
+	
+	private void OnComboButton()
+	{
+		_textDesc.active = false;
+		
+		// button action
+		if (InputButton.current.down)
+		{
+			// A pressed button demos its trick and releases all others, so only one stays
+			// highlighted.
+			var combo = InputButton.current.data as BallCombo;
+			BallManager.Instance.DemoCombo(combo);
+			
+			foreach(var button in buttons)
+			{
+				if (button != InputButton.current)
+					button.down = false;
+				
+				var mesh = button.transform.Find("TXT").GetComponent<TextMesh>();
+				mesh.renderer.sharedMaterial = button.down ? txtDownMaterial : txtUpMaterial;
+			}
+		}
+		// cancel action
+		else
+			InputButton.current.down = true;
+	}
+	
+	public void OnQuitButton()
+	{
+		AudioController.StopVocal();
+		ScreenFade.Instance.FadeIn( delegate {
+			Application.LoadLevel("MainMenu");
+			ScreenFade.Instance.FadeOut(null);
+		}, true);
+	}
+	
+	
+	void Start () {
+	
+				// Assigned in Start, so a tap reaching OnComboButton before Start would find it
+				// null.
+				_textDesc = GameObject.Find("TextAnchor/DESC").gameObject;
+	}
+	
+	
+
+	
+	
+	
+	private void OnScroll(ScrollingContainer __container)
+	{
+		for (int i=0; i < buttons.Count; i++)
+		{
+			buttons[i].Cancel();
+		}
+	}
+}

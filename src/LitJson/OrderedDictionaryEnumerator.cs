@@ -1,0 +1,58 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace LitJson
+{
+	/// <summary>
+	/// Adapts an ordered list of JSON key/value pairs to the non-generic dictionary enumerator, so
+	/// entries come out in insertion order.
+	/// </summary>
+	internal class OrderedDictionaryEnumerator : IEnumerator,
+		IDictionaryEnumerator
+	{
+		IEnumerator<KeyValuePair<string, JsonData>> list_enumerator;
+
+
+		public object Current {
+
+			get { return Entry; }
+		}
+
+		public DictionaryEntry Entry {
+
+			get {
+				KeyValuePair<string, JsonData> curr = list_enumerator.Current;
+				// A new DictionaryEntry is built on each read; like Key and Value, it is only
+				// meaningful after MoveNext returned true.
+				return new DictionaryEntry (curr.Key, curr.Value);
+			}
+		}
+
+		public object Key {
+
+			get { return list_enumerator.Current.Key; }
+		}
+
+		public object Value {
+
+			get { return list_enumerator.Current.Value; }
+		}
+
+
+		public OrderedDictionaryEnumerator (IEnumerator<KeyValuePair<string, JsonData>> enumerator)
+		{
+			list_enumerator = enumerator;
+		}
+
+
+		public bool MoveNext ()
+		{
+			return list_enumerator.MoveNext ();
+		}
+
+		public void Reset ()
+		{
+			list_enumerator.Reset ();
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Splash : MonoBehaviour
+{
+	void Start()
+	{
+		ScreenFade.Instance.FadeIn(() => {
+			GameSetup.tutorial = false;
+			Application.LoadLevel("Splash_v2b");
+			ScreenFade.Instance.FadeOut();
+		}, true, false);
+	}
+}
