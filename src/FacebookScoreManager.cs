@@ -86,7 +86,7 @@ public class FacebookScoreManager : ScoreInterface
 			Debug.LogError("FacebookScoreManager: Failed to fetch scores from server: " + __request.error);
 		}
 		
-		Destroy(__temp);
+		GameObject.Destroy(__temp);
 	}
 		
 	void OnFacebookScoreRegistered(string __event, object __param)

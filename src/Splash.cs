@@ -7,7 +7,7 @@ public class Splash : MonoBehaviour
 		ScreenFade.Instance.FadeIn(() => {
 			GameSetup.tutorial = false;
 			Application.LoadLevel("Splash_v2b");
-			ScreenFade.Instance.FadeOut();
+			ScreenFade.Instance.FadeOut(null);
 		}, true, false);
 	}
 }

@@ -33,7 +33,7 @@ public class Splash_v2 : MonoBehaviour
 		ScreenFade.Instance.FadeIn(() => {
 			GameSetup.tutorial = false;
 			Application.LoadLevel("MainMenu");
-			ScreenFade.Instance.FadeOut();
+			ScreenFade.Instance.FadeOut(null);
 		}, true, true);
 		
 		
