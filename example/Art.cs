@@ -179,7 +179,8 @@ namespace Example
 				GameObject hidable = __groups[i * 3] as GameObject;
 				group.hidable = hidable != null ? hidable.GetComponent<Hideable>() : null;
 				group.name = hidable != null ? hidable.transform.parent.name : "Main";
-				group.startButton = ((Component)__groups[i * 3 + 1]).gameObject;
+				// The marker goes to the start button's KeyboardButton.
+				group.startButton = Key((Component)__groups[i * 3 + 1]).gameObject;
 				Component quit = __groups[i * 3 + 2] as Component;
 				group.quitButton = quit != null ? quit.gameObject : null;
 				keyboard.menuGroups[i] = group;

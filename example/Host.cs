@@ -63,7 +63,7 @@ namespace Example
 				throw new ArgumentException("no active object " + __path);
 			
 			SpriteCamera spriteCamera = Support.GetComponentInParents<SpriteCamera>(target);
-			Camera camera = spriteCamera != null ? spriteCamera.camera : Camera.main;
+			Camera camera = spriteCamera != null ? spriteCamera.GetComponent<Camera>() : Camera.main;
 			Vector3 point = camera.WorldToScreenPoint(target.renderer.bounds.center);
 			Tap(point.x, point.y);
 		}
@@ -93,9 +93,9 @@ namespace Example
 		public List<string> Texts()
 		{
 			List<string> lines = new List<string>();
-			foreach (BitmapText text in Object.FindObjectsOfType(typeof(BitmapText)))
+			foreach (BitmapText text in UnityEngine.Object.FindObjectsOfType(typeof(BitmapText)))
 				lines.Add(Support.BuildFullName(text.transform, "/") + ": " + text.text);
-			foreach (TextMesh text in Object.FindObjectsOfType(typeof(TextMesh)))
+			foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 				lines.Add(Support.BuildFullName(text.transform, "/") + ": " + text.text);
 			return lines;
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// Plays the vocals, sound effects and music. Clips load by name from Resources ("Audio/Vocal/",
@@ -28,7 +27,7 @@ public static class AudioController
 		menu
 	}
 	
-	private static Dummy _holder;
+	private static GameObject _holder;
 	private static AudioSource _vocalSource;
 	private static AudioSource _sfxSource;
 	private static AudioSource _musicSource;
@@ -63,24 +62,14 @@ public static class AudioController
 		StopVocal();
 		
 		_vocalSource.clip = LoadClip("Audio/Vocal/" + __vocal);
+		_vocalSource.PlayDelayed(__delay);
 		_vocalEndTime = Time.time + __delay + GetCurrentVocalLength();
-		
-		if (__delay > 0)
-		{
-			_holder.StartCoroutine(PlayDelayed(_vocalSource, __delay));
-		}
-		else
-		{
-			_vocalSource.Play();
-		}
 	}
 	
 	public static void StopVocal()
 	{
 		CreateSources();
 		
-		// Drops a vocal still waiting for its delay.
-		_holder.StopAllCoroutines();
 		_vocalSource.Stop();
 		_vocalEndTime = 0;
 	}
@@ -131,24 +120,17 @@ public static class AudioController
 		if (_holder != null)
 			return;
 		
-		_holder = Support.CreateObject<Dummy>("_AudioController");
-		GameObject.DontDestroyOnLoad(_holder.gameObject);
+		_holder = new GameObject("_AudioController");
+		GameObject.DontDestroyOnLoad(_holder);
 		
-		_vocalSource = _holder.gameObject.AddComponent<AudioSource>();
-		_sfxSource = _holder.gameObject.AddComponent<AudioSource>();
-		_musicSource = _holder.gameObject.AddComponent<AudioSource>();
+		_vocalSource = _holder.AddComponent<AudioSource>();
+		_sfxSource = _holder.AddComponent<AudioSource>();
+		_musicSource = _holder.AddComponent<AudioSource>();
 		_musicState = musicStates.noMusic;
 	}
 	
 	private static AudioClip LoadClip(string __path)
 	{
 		return Resources.Load(__path, typeof(AudioClip)) as AudioClip;
-	}
-	
-	private static IEnumerator PlayDelayed(AudioSource __source, float __delay)
-	{
-		yield return new WaitForSeconds(__delay);
-		
-		__source.Play();
 	}
 }

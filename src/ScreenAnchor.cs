@@ -21,8 +21,8 @@ public class ScreenAnchor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Places the anchor in its parent, measured in virtual pixels from the screen's bottom left
-	/// corner (the sprite camera's local origin, as ScrollingContainer reads swipes).
+	/// Places the anchor in its parent, the sprite camera: in virtual pixels from the screen's centre,
+	/// where an orthographic camera's view is centred.
 	/// </summary>
 	private void UpdatePosition()
 	{
@@ -30,8 +30,8 @@ public class ScreenAnchor : MonoBehaviour
 		PlayerInfo.screenToVirtual(ref width, ref height);
 
 		Vector3 pos = transform.localPosition;
-		pos.x = anchor.x * width;
-		pos.y = anchor.y * height;
+		pos.x = (anchor.x - 0.5f) * width;
+		pos.y = (anchor.y - 0.5f) * height;
 		transform.localPosition = pos;
 
 		// Under a low-res sprite camera the children keep their full-res layout at half size, which

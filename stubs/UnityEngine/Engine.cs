@@ -134,6 +134,7 @@ namespace UnityEngine
 			Application.isEditor = true;
 			Application.platform = RuntimePlatform.WindowsEditor;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Random.seed = 0;
 			Application.hasQuit = false;
 			Application.lastURL = null;
 			Application.lastExternalCall = null;
