@@ -49,7 +49,7 @@ public class SpriteSet : ScriptableObject
     {
         get {
             if (_opaqueMaterial == null) {
-                _opaqueMaterial = new Material(translucentShader);
+                _opaqueMaterial = new Material(opaqueShader);
                 if (Application.isEditor && !Application.isPlaying)
                     _opaqueMaterial.hideFlags = HideFlags.HideAndDontSave;
                 UpdateMaterialTexture(_opaqueMaterial);

@@ -89,6 +89,8 @@ public class SpriteTests
 		set.sheetPath = "Sheets/Full";
 		set.lowResSheetPath = "Sheets/Low";
 		set.lowResPlayers = (1 << (int)PlayerType.iPhone) | (1 << (int)PlayerType.iPad);
+		set.translucentShader = Shader.Find("Translucent");
+		set.opaqueShader = Shader.Find("Opaque");
 		SpriteSetMaterial image = new GameObject("IMG").AddComponent<SpriteSetMaterial>();
 		image.spriteSet = set;
 
@@ -108,6 +110,7 @@ public class SpriteTests
 		Assert.Same(low, image.renderer.sharedMaterial.mainTexture);
 		Assert.Equal("LOWRES", image.renderer.sharedMaterial.name);
 		Assert.Same(low, set.opaqueMaterial.mainTexture);
+		Assert.Equal("Opaque", set.opaqueMaterial.shader.name);
 
 		// A retina iPhone is not.
 		Screen.SetResolution(960, 640, true);
