@@ -271,6 +271,7 @@ namespace Example
 			
 			logic.post = Art.Node("Post", root, 0, 0);
 			GameObject postBack = Art.Hideable("Back", logic.post, 0, 0);
+			postBack.GetComponent<Hideable>().startHidden = true;
 			Art.Text("TXT_Post", postBack, 0, 120, "");
 			InputButton post = Art.Button("BTN_Post", postBack, -110, -80, "Del", null);
 			InputButton cancelPost = Art.Button("BTN_Cancel", postBack, 110, -80, "Avbryt", GUILogic.OnCancelPost);
@@ -278,6 +279,7 @@ namespace Example
 			
 			logic.tweet = Art.Node("Tweet", root, 0, 0);
 			GameObject tweetBack = Art.Hideable("Back", logic.tweet, 0, 0);
+			tweetBack.GetComponent<Hideable>().startHidden = true;
 			Art.Text("TXT_Tweet", tweetBack, 0, 120, "");
 			InputButton tweet = Art.Button("BTN_Tweet", tweetBack, -110, -80, "Tweet", null);
 			Art.Image("ICON_Load", tweet.gameObject, -70, 0, "Main");
@@ -354,7 +356,7 @@ namespace Example
 			Art.Text("TXT_POS", template.gameObject, -260, 0, "");
 			Art.Text("TXT_Name", template.gameObject, -60, 10, "");
 			Art.Text("TXT_Score", template.gameObject, -60, -20, "");
-			Art.Node("IMG", template.gameObject, 200, -25).AddComponent<RemoteImage>();
+			Art.Blank(Art.Node("IMG", template.gameObject, 200, -25)).gameObject.AddComponent<RemoteImage>();
 			Art.Text("TXT_Loading", list, 300, -70, "");
 			
 			InputButton close = Art.Button("BTN_Close", root, 340, -260, "Tilbake", null);

@@ -145,6 +145,7 @@ public class FacebookHighscore : MonoBehaviour
 		{
 			var scoreEntry = _scoreEntries[i];
 			var entry = container.AddEntry(__template, i.ToString());
+			entry.gameObject.SetActiveRecursively(true);
 			
 			var splitImage = entry.Find("POD_NUM").GetComponent<SplitImage>();
 			var name = entry.Find("TXT_Name").GetComponent<BitmapText>();

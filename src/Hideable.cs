@@ -10,9 +10,17 @@ public class Hideable : MonoBehaviour
 	/// </summary>
 	public static System.Action<Hideable> showEvent;
 	
+	/// <summary>
+	/// Set in the scene for a screen that waits to be opened: it hides itself at its start, after
+	/// the Awake that switched every screen on for the lookups.
+	/// </summary>
+	public bool startHidden;
+	
 	protected void Start()
 	{
-		if (showEvent != null)
+		if (startHidden)
+			Hide();
+		else if (showEvent != null)
 			showEvent(this);
 	}
 	

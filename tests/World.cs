@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -11,29 +13,31 @@ using UnityEngine;
 public static class World
 {
 	/// <summary>
-	/// A fresh world: nothing loaded, no server set, and the scripts' static fields (and the plugin
-	/// stand-ins') back to their first values, as in a new process.
+	/// The first values of the static fields of the game's scripts and of the plugin stand-ins, read
+	/// before any test changes them.
+	/// </summary>
+	static readonly List<KeyValuePair<FieldInfo, object>> _firstValues = new List<KeyValuePair<FieldInfo, object>>();
+
+	static World()
+	{
+		List<Type> types = new List<Type>(typeof(Ball).Assembly.GetTypes());
+		types.AddRange(Array.FindAll(typeof(Engine).Assembly.GetTypes(), t => t.Namespace == null));
+		foreach (Type type in types)
+			if (!type.ContainsGenericParameters)
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						_firstValues.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+	}
+
+	/// <summary>
+	/// A fresh world, as a new run of the program has it: nothing loaded, and those static fields back
+	/// to their first values (a collection anew).
 	/// </summary>
 	public static void Fresh()
 	{
 		Engine.Reset();
-		Environment.SetEnvironmentVariable("GAME_SERVER", null);
-		foreach (Type type in typeof(Ball).Assembly.GetTypes())
-			ResetStatics(type);
-		foreach (Type type in typeof(Engine).Assembly.GetTypes())
-			if (type.Namespace == null)
-				ResetStatics(type);
-	}
-
-	static void ResetStatics(Type __type)
-	{
-		if (__type.ContainsGenericParameters)
-			return;
-		foreach (FieldInfo field in __type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			if (!field.IsLiteral && !field.IsInitOnly)
-				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-		if (__type.TypeInitializer != null)
-			__type.TypeInitializer.Invoke(null, null);
+		foreach (KeyValuePair<FieldInfo, object> first in _firstValues)
+			first.Key.SetValue(null, first.Value is ICollection ? Activator.CreateInstance(first.Value.GetType()) : first.Value);
 	}
 
 	/// <summary>A fresh run of the example, taken past the splash to the main menu.</summary>
@@ -48,7 +52,10 @@ public static class World
 		return host;
 	}
 
-	/// <summary>Starts the stand-in server on a free port and points WWW at it. Stop it at the end.</summary>
+	/// <summary>
+	/// Starts the stand-in server on a free port and points WWW at it; call it before the world is
+	/// started, and stop the server at the end (a later request then fails as offline).
+	/// </summary>
 	public static GameServer StartServer()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
