@@ -101,7 +101,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// A fresh start for the next run or test: destroys every object, and clears time, input,
-		/// PlayerPrefs, registered resources, the level loader and the screen size.
+		/// PlayerPrefs, registered resources, the level loader, the screen size, the player, the random
+		/// sequence and the log hook.
 		/// </summary>
 		public static void Reset()
 		{
@@ -135,6 +136,7 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.WindowsEditor;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Random.seed = 0;
+			Debug.logged = null;
 			Application.hasQuit = false;
 			Application.lastURL = null;
 			Application.lastExternalCall = null;
