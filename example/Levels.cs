@@ -281,10 +281,10 @@ namespace Example
 			GameObject tweetBack = Art.Hideable("Back", logic.tweet, 0, 0);
 			tweetBack.GetComponent<Hideable>().startHidden = true;
 			Art.Text("TXT_Tweet", tweetBack, 0, 120, "");
-			InputButton tweet = Art.Button("BTN_Tweet", tweetBack, -110, -80, "Tweet", null);
+			InputButton tweet = Art.Button("BTN_Tweet", tweetBack, -110, -160, "Tweet", null);
 			Art.Image("ICON_Load", tweet.gameObject, -70, 0, "Main");
 			Art.Image("ICON_Twitter", tweet.gameObject, -70, 0, "Main");
-			InputButton cancelTweet = Art.Button("BTN_Cancel", tweetBack, 110, -80, "Avbryt", GUILogic.OnCancelTweet);
+			InputButton cancelTweet = Art.Button("BTN_Cancel", tweetBack, 110, -160, "Avbryt", GUILogic.OnCancelTweet);
 			Art.Row(tweet, cancelTweet);
 			
 			foreach (string side in new string[] { "Left", "Right" })
