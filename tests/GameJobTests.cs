@@ -51,14 +51,6 @@ public class GameJobTests
 		return Flight(__ball);
 	}
 
-	static string Text(Example.Host __host, string __path)
-	{
-		foreach (string line in __host.Texts())
-			if (line.StartsWith(__path + ": "))
-				return line.Substring(__path.Length + 2);
-		return null;
-	}
-
 	static int Count(GameServer __server, string __type, string __data1)
 	{
 		int count = 0;
@@ -99,7 +91,7 @@ public class GameJobTests
 		Assert.NotNull(GameObject.Find("Splash_v2b"));
 		host.Wait(2);
 		Assert.Null(GameObject.Find("Splash_v2b"));
-		Assert.Equal("Spill", Text(host, "MainMenu/BTN_Start/TXT"));
+		Assert.Equal("Spill", World.Text(host, "MainMenu/BTN_Start/TXT"));
 	}
 
 	[Fact]
@@ -109,9 +101,9 @@ public class GameJobTests
 		Example.Host host = MainMenuOnline(out server);
 		try
 		{
-			Assert.Equal("v1.03", Text(host, "MainMenu/TXT_Version"));
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
+			Assert.Equal("v1.03", World.Text(host, "MainMenu/TXT_Version"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
 			GameServer.Event newUser = Assert.Single(server.Events);
 			Assert.Equal("newuser", newUser.type);
 			Assert.Equal("960x640", newUser.data1);
@@ -132,7 +124,7 @@ public class GameJobTests
 		{
 			host.Key(KeyCode.Return);
 			host.Wait(2);
-			Assert.Equal("0", Text(host, "game/TXT_GameScore"));
+			Assert.Equal("0", World.Text(host, "game/TXT_GameScore"));
 			host.Key(KeyCode.S);
 			Assert.False(Green.isActive);
 			host.Wait(0.6f);
@@ -142,12 +134,12 @@ public class GameJobTests
 			Vector2 low = Move(host, Green, KeyCode.S);
 			Assert.Equal(-1, low.x);
 			Assert.InRange(low.y, 1.5f, 2f);
-			Assert.Equal("5", Text(host, "game/TXT_GameScore"));
+			Assert.Equal("5", World.Text(host, "game/TXT_GameScore"));
 			for (int i = 0; i < 5; i++)
 				Move(host, Green, KeyCode.S);
 			Assert.Contains(host.Texts(), line => line.StartsWith("game/ComboMessage") && line.EndsWith("TXT: Taking\nNo\nChances"));
-			Assert.Equal("+10", Text(host, "game/ComboScore"));
-			Assert.Equal("40", Text(host, "game/TXT_GameScore"));
+			Assert.Equal("+10", World.Text(host, "game/ComboScore"));
+			Assert.Equal("40", World.Text(host, "game/TXT_GameScore"));
 			Assert.Equal(1, Count(server, "achievement", "nochances"));
 
 			// High and straight, low to the right, low to the left.
@@ -194,21 +186,21 @@ public class GameJobTests
 			StartGame(host);
 			Move(host, Green, KeyCode.S);
 			host.Wait(3);
-			Assert.Equal("Ny rekord: 5", Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
+			Assert.Equal("Ny rekord: 5", World.Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
 			Assert.Equal(5, server.BestScores["1000000002"]);
 			GameServer.Event over = Assert.Single(new List<GameServer.Event>(server.Events).FindAll(e => e.type == "gameover"));
 			Assert.Equal("5", over.data2);
 
 			host.TapObject("Game_GUI/GameOver/Back/BTN_Continue");
-			Assert.Null(Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
-			Assert.Equal("0", Text(host, "game/TXT_GameScore"));
+			Assert.Null(World.Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
+			Assert.Equal("0", World.Text(host, "game/TXT_GameScore"));
 			host.Key(KeyCode.S);
 			host.Wait(4);
-			Assert.Equal("Poeng: 0", Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
+			Assert.Equal("Poeng: 0", World.Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
 
 			host.TapObject("Game_GUI/GameOver/Back/BTN_Exit");
 			host.Wait(2);
-			Assert.Equal("5", Text(host, "MainMenu/POD_Record/TXT_Score"));
+			Assert.Equal("5", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 		}
 		finally { server.Stop(); }
 	}
@@ -222,10 +214,10 @@ public class GameJobTests
 		Vector2 held = Green.simPos;
 		host.Wait(3);
 		Assert.Equal(held, Green.simPos);
-		Assert.Equal("Fortsett", Text(host, "Game_GUI/Pause/Back/BTN_Continue/TXT"));
+		Assert.Equal("Fortsett", World.Text(host, "Game_GUI/Pause/Back/BTN_Continue/TXT"));
 
 		host.TapObject("Game_GUI/Pause/Back/BTN_Continue");
-		Assert.Null(Text(host, "Game_GUI/Pause/Back/BTN_Continue/TXT"));
+		Assert.Null(World.Text(host, "Game_GUI/Pause/Back/BTN_Continue/TXT"));
 		host.Wait(0.1f);
 		Assert.NotEqual(held, Green.simPos);
 
@@ -233,7 +225,7 @@ public class GameJobTests
 		host.TapObject("Game_GUI/Pause/Back/BTN_Exit");
 		host.Wait(2);
 		Assert.Null(GameObject.Find("game"));
-		Assert.Equal("Spill", Text(host, "MainMenu/BTN_Start/TXT"));
+		Assert.Equal("Spill", World.Text(host, "MainMenu/BTN_Start/TXT"));
 	}
 
 	[Fact]
@@ -255,21 +247,21 @@ public class GameJobTests
 			Assert.Equal(5, server.BestScores["1000000002"]);
 
 			host.TapObject("Game_GUI/GameOver/Back/BTN_OpenPost");
-			Assert.Contains("fått 5 poeng", Text(host, "Game_GUI/Post/Back/TXT_Post"));
+			Assert.Contains("fått 5 poeng", World.Text(host, "Game_GUI/Post/Back/TXT_Post"));
 			host.TapObject("Game_GUI/Post/Back/BTN_Post");
 			host.Wait(0.5f);
 			Assert.Contains("Facebook Graph request: /me/feed/", log);
-			Assert.Null(Text(host, "Game_GUI/Post/Back/TXT_Post"));
+			Assert.Null(World.Text(host, "Game_GUI/Post/Back/TXT_Post"));
 
 			host.TapObject("Game_GUI/GameOver/Back/BTN_OpenTweet");
-			string tweet = Text(host, "Game_GUI/Tweet/Back/TXT_Tweet");
+			string tweet = World.Text(host, "Game_GUI/Tweet/Back/TXT_Tweet");
 			Assert.Contains("fått 5 poeng", tweet);
 			host.TapObject("Game_GUI/Tweet/Back/BTN_Tweet");
 			host.Wait(1.5f);
 			GameServer.Tweet posted = Assert.Single(server.Tweets);
 			Assert.Equal("1000000002", posted.user);
 			Assert.Equal(tweet, posted.message);
-			Assert.Null(Text(host, "Game_GUI/Tweet/Back/TXT_Tweet"));
+			Assert.Null(World.Text(host, "Game_GUI/Tweet/Back/TXT_Tweet"));
 		}
 		finally
 		{
@@ -281,15 +273,15 @@ public class GameJobTests
 	/// <summary>Waits for the tutorial text, checks that the paused ball waits for the move, then makes it.</summary>
 	static void Step(Example.Host __host, string __text, KeyCode __wrong, params KeyCode[] __moves)
 	{
-		for (int i = 0; i < 600 && (Text(__host, "game/TutorialText/TXT") ?? "").StartsWith(__text) == false; i++)
+		for (int i = 0; i < 600 && (World.Text(__host, "game/TutorialText/TXT") ?? "").StartsWith(__text) == false; i++)
 			Engine.Frame();
-		Assert.StartsWith(__text, Text(__host, "game/TutorialText/TXT"));
+		Assert.StartsWith(__text, World.Text(__host, "game/TutorialText/TXT"));
 		__host.Key(__wrong);
 		__host.Wait(1);
-		Assert.StartsWith(__text, Text(__host, "game/TutorialText/TXT"));
+		Assert.StartsWith(__text, World.Text(__host, "game/TutorialText/TXT"));
 		foreach (KeyCode move in __moves)
 			__host.Key(move);
-		Assert.Null(Text(__host, "game/TutorialText/TXT"));
+		Assert.Null(World.Text(__host, "game/TutorialText/TXT"));
 	}
 
 	[Fact]
@@ -298,7 +290,7 @@ public class GameJobTests
 		Example.Host host = World.MainMenu();
 		host.TapObject("MainMenu/BTN_Tutorial");
 		host.Wait(2);
-		Assert.StartsWith("Nå skal du lære", Text(host, "game/TutorialText/TXT"));
+		Assert.StartsWith("Nå skal du lære", World.Text(host, "game/TutorialText/TXT"));
 		host.Key(KeyCode.S);
 		Step(host, "Før ballen treffer magen", KeyCode.W, KeyCode.S);
 		Step(host, "Bra!\nFor å gi ballen et høyere sprett", KeyCode.S, KeyCode.W);
@@ -310,11 +302,11 @@ public class GameJobTests
 		Step(host, "Fargen på siden", KeyCode.W, KeyCode.S, KeyCode.K);
 		Step(host, "La oss prøve et triks!", KeyCode.A, KeyCode.D, KeyCode.J);
 		host.Wait(3);
-		Assert.Equal("Triks", Text(host, "Game_GUI/TutorialOver/Back/BTN_Retry/TXT"));
+		Assert.Equal("Triks", World.Text(host, "Game_GUI/TutorialOver/Back/BTN_Retry/TXT"));
 
 		host.TapObject("Game_GUI/TutorialOver/Back/BTN_Retry");
 		host.Wait(2);
-		Assert.Equal("10p", Text(host, "ComboOverview_GUI/ComboList/BTN_Taking No Chances/NUM"));
+		Assert.Equal("10p", World.Text(host, "ComboOverview_GUI/ComboList/BTN_Taking No Chances/NUM"));
 	}
 
 	/// <summary>How often the combo's message comes up in __seconds.</summary>
@@ -341,9 +333,9 @@ public class GameJobTests
 		host.Wait(3);
 		List<string> points = host.Texts().FindAll(line => line.StartsWith("ComboOverview_GUI/ComboList/") && line.Contains("/NUM: "));
 		Assert.Equal(21, points.Count);
-		Assert.Equal("Taking No Chances", Text(host, "ComboOverview_GUI/ComboList/BTN_Taking No Chances/TXT"));
-		Assert.Equal("10p", Text(host, "ComboOverview_GUI/ComboList/BTN_Taking No Chances/NUM"));
-		Assert.Equal("1500p", Text(host, "ComboOverview_GUI/ComboList/BTN_The Memory Check/NUM"));
+		Assert.Equal("Taking No Chances", World.Text(host, "ComboOverview_GUI/ComboList/BTN_Taking No Chances/TXT"));
+		Assert.Equal("10p", World.Text(host, "ComboOverview_GUI/ComboList/BTN_Taking No Chances/NUM"));
+		Assert.Equal("1500p", World.Text(host, "ComboOverview_GUI/ComboList/BTN_The Memory Check/NUM"));
 
 
 		host.TapObject("ComboOverview_GUI/ComboList/BTN_Taking No Chances");
@@ -354,7 +346,7 @@ public class GameJobTests
 
 		host.Key(KeyCode.Escape);
 		host.Wait(2);
-		Assert.Equal("Spill", Text(host, "MainMenu/BTN_Start/TXT"));
+		Assert.Equal("Spill", World.Text(host, "MainMenu/BTN_Start/TXT"));
 	}
 
 	[Fact]

@@ -16,15 +16,6 @@ public class MenuJobTests
 	/// <summary>The social back end's name, as the record pod shows it.</summary>
 	static readonly string SOCIAL_BACKEND = new FacebookScoreManager().backEndName;
 
-	/// <summary>The text shown at a path, null when nothing active shows text there.</summary>
-	static string Text(Example.Host __host, string __path)
-	{
-		foreach (string line in __host.Texts())
-			if (line.StartsWith(__path + ": "))
-				return line.Substring(__path.Length + 2);
-		return null;
-	}
-
 	/// <summary>Registers a score for a social id on the server, as the game's score report does (correct hash).</summary>
 	static void SeedScore(string __id, int __score)
 	{
@@ -58,7 +49,7 @@ public class MenuJobTests
 	/// <summary>A text shown in a row of the friends' list.</summary>
 	static string RowText(Example.Host __host, int __index, string __child)
 	{
-		return Text(__host, "highscore_facebook/Highscore/BTN_" + __index + "/" + __child);
+		return World.Text(__host, "highscore_facebook/Highscore/BTN_" + __index + "/" + __child);
 	}
 
 	static string PodType()
@@ -82,11 +73,11 @@ public class MenuJobTests
 			host.TapObject("MainMenu/BTN_Highscore");
 			host.Wait(0.7f);
 			Assert.Equal("highscore_facebook", Application.loadedLevelName);
-			Assert.StartsWith("Henter venneliste", Text(host, "highscore_facebook/Highscore/TXT_Loading"));
+			Assert.StartsWith("Henter venneliste", World.Text(host, "highscore_facebook/Highscore/TXT_Loading"));
 			host.Wait(2);
 
 			// All ten friends, highest first, each with place and score; the loading text is gone.
-			Assert.Null(Text(host, "highscore_facebook/Highscore/TXT_Loading"));
+			Assert.Null(World.Text(host, "highscore_facebook/Highscore/TXT_Loading"));
 			Assert.Equal(10, GameObject.Find("highscore_facebook/Highscore").transform.childCount);
 			Assert.Equal(new[] { "Test User Nine", "Test User Five", "Test User Two" },
 				new[] { RowText(host, 0, "TXT_Name"), RowText(host, 1, "TXT_Name"), RowText(host, 2, "TXT_Name") });
@@ -101,7 +92,7 @@ public class MenuJobTests
 			host.TapObject("highscore_facebook/BTN_Close");
 			host.Wait(1);
 			Assert.Equal("MainMenu", Application.loadedLevelName);
-			Assert.Equal("Spill", Text(host, "MainMenu/BTN_Start/TXT"));
+			Assert.Equal("Spill", World.Text(host, "MainMenu/BTN_Start/TXT"));
 		}
 		finally
 		{
@@ -117,34 +108,34 @@ public class MenuJobTests
 		{
 			World.Fresh();
 			Example.Host host = StartWithPrefs(0, 0);
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
 
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.Wait(0.5f);
-			Assert.Equal("Jobber...", Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
+			Assert.Equal("Jobber...", World.Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
 			host.Wait(1);
-			Assert.Equal("Logg ut", Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
+			Assert.Equal("Logg ut", World.Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
 
 			// The web sign-in asks the server for the user behind the player's social id.
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Twitter");
 			host.Wait(1.5f);
-			Assert.Equal("Logg ut", Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
+			Assert.Equal("Logg ut", World.Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Twitter");
 			host.Wait(0.1f);
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
 
 			// The next start signs in by itself.
 			int autoLogin = PlayerPrefs.GetInt("facebookautologin");
 			World.Fresh();
 			host = StartWithPrefs(autoLogin, 0);
 			host.Wait(1);
-			Assert.Equal("Logg ut", Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
+			Assert.Equal("Logg ut", World.Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
 
 			// Signing out forgets it.
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.Wait(0.1f);
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
 			Assert.Equal(0, PlayerPrefs.GetInt("facebookautologin"));
 		}
 		finally
@@ -160,7 +151,7 @@ public class MenuJobTests
 		host.TapObject("MainMenu/BTN_Info");
 		host.Wait(1);
 		Assert.Equal("LowRes_Credit", Application.loadedLevelName);
-		Assert.EndsWith(" v" + GameSetup.version, Text(host, "LowRes_Credit/VersionText"));
+		Assert.EndsWith(" v" + GameSetup.version, World.Text(host, "LowRes_Credit/VersionText"));
 
 		host.TapObject("LowRes_Credit/BTN_Back");
 		host.Wait(1);
@@ -176,12 +167,12 @@ public class MenuJobTests
 			World.Fresh();
 			SeedScore(PLAYER, 40);
 			Example.Host host = StartWithPrefs(0, 25);
-			Assert.Equal("25", Text(host, "MainMenu/POD_Record/TXT_Score"));
+			Assert.Equal("25", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 			Assert.Equal("Local", PodType());
 
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.Wait(1.5f);
-			Assert.Equal("40", Text(host, "MainMenu/POD_Record/TXT_Score"));
+			Assert.Equal("40", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 			Assert.Equal(SOCIAL_BACKEND, PodType());
 		}
 		finally
@@ -218,9 +209,9 @@ public class MenuJobTests
 		List<bool> results = new List<bool>();
 		MessageBox.Show("Lagre poeng?", "Ja", "Nei", r => results.Add(r));
 		host.Wait(0.1f);
-		Assert.Equal("Lagre poeng?", Text(host, "MessageBox(Clone)/TXT_Message"));
-		Assert.Equal("Ja", Text(host, "MessageBox(Clone)/BTN_Ok/TXT"));
-		Assert.Equal("Nei", Text(host, "MessageBox(Clone)/BTN_Cancel/TXT"));
+		Assert.Equal("Lagre poeng?", World.Text(host, "MessageBox(Clone)/TXT_Message"));
+		Assert.Equal("Ja", World.Text(host, "MessageBox(Clone)/BTN_Ok/TXT"));
+		Assert.Equal("Nei", World.Text(host, "MessageBox(Clone)/BTN_Cancel/TXT"));
 
 		host.TapObject("MessageBox(Clone)/BTN_Ok");
 		Assert.Null(GameObject.Find("MessageBox(Clone)"));
@@ -242,7 +233,7 @@ public class MenuJobTests
 		host.Wait(3);
 		Assert.Equal("highscore_facebook", Application.loadedLevelName);
 		// The message stays: the dots stop.
-		Assert.EndsWith(" ikke tilgjengelig", Text(host, "highscore_facebook/Highscore/TXT_Loading"));
+		Assert.EndsWith(" ikke tilgjengelig", World.Text(host, "highscore_facebook/Highscore/TXT_Loading"));
 		Assert.Equal(2, GameObject.Find("highscore_facebook/Highscore").transform.childCount);
 		Assert.Null(Row(0));
 	}
@@ -258,8 +249,8 @@ public class MenuJobTests
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Twitter");
 			host.Wait(2);
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Facebook/TXT_Facebook"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
 			Assert.Equal(0, PlayerPrefs.GetInt("facebookautologin"));
 			Assert.Empty(errors);
 		}
@@ -276,7 +267,7 @@ public class MenuJobTests
 		// No server: the request fails.
 		host.TapObject("MainMenu/BTN_Sosial/BTN_Twitter");
 		host.Wait(1.5f);
-		Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
+		Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
 
 		// Server, but not signed in to the social network: no id, the server answers FAILURE.
 		GameServer server = World.StartServer();
@@ -284,7 +275,7 @@ public class MenuJobTests
 		{
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Twitter");
 			host.Wait(1.5f);
-			Assert.Equal("Logg inn", Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
+			Assert.Equal("Logg inn", World.Text(host, "MainMenu/BTN_Sosial/BTN_Twitter/TXT_Twitter"));
 		}
 		finally
 		{
@@ -297,7 +288,7 @@ public class MenuJobTests
 	{
 		World.Fresh();
 		Example.Host host = StartWithPrefs(0, 0);
-		Assert.Equal("0", Text(host, "MainMenu/POD_Record/TXT_Score"));
+		Assert.Equal("0", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 		Assert.Equal("N/A", PodType());
 
 		GameServer server = World.StartServer();
@@ -316,13 +307,13 @@ public class MenuJobTests
 			host.Wait(2);
 			host.TapObject("highscore_facebook/BTN_Close");
 			host.Wait(1);
-			Assert.Equal("90", Text(host, "MainMenu/POD_Record/TXT_Score"));
+			Assert.Equal("90", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 			Assert.Equal(SOCIAL_BACKEND, PodType());
 
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.Wait(0.1f);
 			Assert.Equal("Local", PodType());
-			Assert.Equal("40", Text(host, "MainMenu/POD_Record/TXT_Score"));
+			Assert.Equal("40", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 		}
 		finally
 		{
@@ -349,7 +340,7 @@ public class MenuJobTests
 		host.Key(KeyCode.RightArrow);
 		host.Key(KeyCode.Return);
 		Assert.True(sosialToggle.down);
-		Assert.Equal("Lukk", Text(host, "MainMenu/BTN_SosialToggle/TXT_Sosial"));
+		Assert.Equal("Lukk", World.Text(host, "MainMenu/BTN_SosialToggle/TXT_Sosial"));
 		Assert.Null(GameObject.Find("MainMenu/BTN_Sosial"));
 
 		// Down: the first neighbour is hidden, so the marker goes to the secondary one.

@@ -52,6 +52,15 @@ public static class World
 		return host;
 	}
 
+	/// <summary>The text shown at a path, null when nothing active shows text there.</summary>
+	public static string Text(Example.Host __host, string __path)
+	{
+		foreach (string line in __host.Texts())
+			if (line.StartsWith(__path + ": "))
+				return line.Substring(__path.Length + 2);
+		return null;
+	}
+
 	/// <summary>
 	/// Starts the stand-in server on a free port and points WWW at it; call it before the world is
 	/// started, and stop the server at the end (a later request then fails as offline).
