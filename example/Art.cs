@@ -18,8 +18,21 @@ namespace Example
 		public static BitmapFont font;
 		static Material _blank;
 		
-		/// <summary>Design pixels to screen pixels.</summary>
-		static float scale { get { return Screen.height / 640f; } }
+		/// <summary>
+		/// The sprite layer's pixels per screen pixel under __parent: 2 under a low-res sprite camera,
+		/// whose view is doubled, else 1.
+		/// </summary>
+		static float LayerScale(GameObject __parent)
+		{
+			SpriteCamera spriteCamera = __parent != null ? Support.GetComponentInParents<SpriteCamera>(__parent) : null;
+			return spriteCamera != null && spriteCamera.isLowRes ? 2f : 1f;
+		}
+		
+		/// <summary>Design pixels to the sprite layer's pixels under __parent.</summary>
+		static float DesignScale(GameObject __parent)
+		{
+			return Screen.height * LayerScale(__parent) / 640f;
+		}
 		
 		/// <summary>New art for a new run (Engine.Reset destroys the old).</summary>
 		public static void Build()
@@ -53,17 +66,14 @@ namespace Example
 		}
 		
 		/// <summary>
-		/// The root of a GUI hierarchy: a Camera and SpriteCamera whose view is the screen, so its
-		/// children's local positions are screen pixels from the screen's centre.
+		/// The root of a GUI hierarchy: a Camera and SpriteCamera, whose view is the screen with the
+		/// origin at its bottom left corner.
 		/// </summary>
 		public static GameObject SpriteRoot(string __name)
 		{
 			GameObject root = new GameObject(__name);
-			root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 			root.AddComponent<SpriteCamera>();
-			Camera camera = root.GetComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = Screen.height / 2f;
+			root.GetComponent<Camera>().orthographic = true;
 			return root;
 		}
 		
@@ -71,9 +81,15 @@ namespace Example
 		public static GameObject Node(string __name, GameObject __parent, float __x, float __y)
 		{
 			GameObject node = new GameObject(__name);
+			float scale = DesignScale(__parent);
+			Vector3 position = new Vector3(__x * scale, __y * scale, 0);
 			if (__parent != null)
+			{
 				node.transform.parent = __parent.transform;
-			node.transform.localPosition = new Vector3(__x * scale, __y * scale, 0);
+				if (__parent.GetComponent<SpriteCamera>() != null)
+					position += new Vector3(Screen.width, Screen.height, 0) * (LayerScale(__parent) / 2);
+			}
+			node.transform.localPosition = position;
 			return node;
 		}
 		
@@ -135,7 +151,7 @@ namespace Example
 		public static GameObject Quad(string __name, GameObject __parent, float __x, float __y, float __width, float __height)
 		{
 			GameObject node = Node(__name, __parent, __x, __y);
-			float w = __width * scale / 2, h = __height * scale / 2;
+			float w = __width * DesignScale(__parent) / 2, h = __height * DesignScale(__parent) / 2;
 			Mesh mesh = new Mesh();
 			mesh.vertices = new Vector3[] { new Vector3(-w, -h, 0), new Vector3(-w, h, 0), new Vector3(w, h, 0), new Vector3(w, -h, 0) };
 			mesh.triangles = new int[] { 0, 1, 2, 2, 3, 0 };

@@ -133,9 +133,9 @@ namespace Example
 			new GameObject("InputSwipe").AddComponent<InputSwipe>();
 			
 			GameObject root = Art.SpriteRoot(__level);
-			// The balls' sprites are placed in screen pixels from the bottom left corner.
-			GameObject sprites = Art.Node("Balls", root, 0, 0);
-			sprites.transform.localPosition = new Vector3(-Screen.width / 2f, -Screen.height / 2f, 0);
+			// The balls' sprites are placed in screen pixels from the bottom left corner, the view's origin.
+			GameObject sprites = new GameObject("Balls");
+			sprites.transform.parent = root.transform;
 			foreach (string name in new string[] { "Green", "GreenShadow", "Red", "RedShadow" })
 				Art.Image(name, sprites, 0, 0, "Main");
 			

@@ -21,24 +21,20 @@ public class ScreenAnchor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Places the anchor in its parent, the sprite camera: in virtual pixels from the screen's centre,
-	/// where an orthographic camera's view is centred.
+	/// Places the anchor in its parent, the sprite camera, whose view has the screen's bottom left
+	/// corner at its origin: in virtual pixels, doubled under a low-res sprite camera, whose view is.
 	/// </summary>
 	private void UpdatePosition()
 	{
 		int width = Screen.width, height = Screen.height;
 		PlayerInfo.screenToVirtual(ref width, ref height);
 
-		Vector3 pos = transform.localPosition;
-		pos.x = (anchor.x - 0.5f) * width;
-		pos.y = (anchor.y - 0.5f) * height;
-		transform.localPosition = pos;
-
-		// Under a low-res sprite camera the children keep their full-res layout at half size, which
-		// is what BitmapText's doubled mesh scale, CenteredTextMesh's full-width shift and
-		// ScrollingContainer's doubled area height expect of an anchor.
 		SpriteCamera spriteCamera = Support.GetComponentInParents<SpriteCamera>(gameObject);
-		float scale = spriteCamera != null && spriteCamera.isLowRes ? 0.5f : 1f;
-		transform.localScale = new Vector3(scale, scale, transform.localScale.z);
+		float scale = spriteCamera != null && spriteCamera.isLowRes ? 2f : 1f;
+
+		Vector3 pos = transform.localPosition;
+		pos.x = anchor.x * width * scale;
+		pos.y = anchor.y * height * scale;
+		transform.localPosition = pos;
 	}
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Marks the camera that draws the sprite layer, and tells whether it draws in low resolution.
+/// The camera that draws the sprite layer: its view is the screen in virtual pixels with the origin
+/// at the bottom left corner (doubled on a low-res player), and it tells whether it draws in low
+/// resolution.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class SpriteCamera : MonoBehaviour
@@ -16,5 +18,17 @@ public class SpriteCamera : MonoBehaviour
 	{
 		// The same mask test as SpriteSet.isLowResMode.
 		get { return (lowResPlayers & (1 << (int)PlayerInfo.playerType)) != 0; }
+	}
+
+	protected void Awake()
+	{
+		int width = Screen.width, height = Screen.height;
+		PlayerInfo.screenToVirtual(ref width, ref height);
+		if (isLowRes)
+		{
+			width *= 2;
+			height *= 2;
+		}
+		GetComponent<Camera>().projectionMatrix = Matrix4x4.Ortho(0, width, 0, height, -1000, 1000);
 	}
 }

@@ -337,12 +337,19 @@ public class GameJobTests
 		Assert.Equal("10p", World.Text(host, "ComboOverview_GUI/ComboList/BTN_Taking No Chances/NUM"));
 		Assert.Equal("1500p", World.Text(host, "ComboOverview_GUI/ComboList/BTN_The Memory Check/NUM"));
 
-
 		host.TapObject("ComboOverview_GUI/ComboList/BTN_Taking No Chances");
 		Assert.Equal(2, Shown(host, "Taking\nNo\nChances", 20));
 
 		host.Key(KeyCode.DownArrow);
 		Assert.Equal(1, Shown(host, "The\nHalf'n'half", 8));
+
+		// A swipe up that starts on a button of the list, where the screen shows it, scrolls the list.
+		Transform list = GameObject.Find("ComboOverview_GUI/ComboList").transform;
+		Renderer button = list.Find("BTN_The Half'n'half").renderer;
+		Vector3 start = list.root.GetComponent<Camera>().WorldToScreenPoint(button.bounds.center);
+		float top = list.position.y;
+		host.Swipe(start.x, start.y, start.x, start.y + 200, 0.2f);
+		Assert.True(list.position.y > top + 100);
 
 		host.Key(KeyCode.Escape);
 		host.Wait(2);

@@ -1,5 +1,5 @@
-// Stand-in for the engine's Camera (not the engine): an orthographic projection onto Screen's size;
-// nothing is drawn.
+// Stand-in for the engine's Camera (not the engine): an orthographic projection onto Screen's size,
+// centred on the camera unless a projection matrix is set; nothing is drawn.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -10,6 +10,26 @@ namespace UnityEngine
 		public int cullingMask = -1;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+		private bool _customProjection;
+		private Matrix4x4 _projection;
+
+		/// <summary>From the camera's space to -1..1 across the screen: the centred view of orthographicSize, or the one set.</summary>
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (_customProjection)
+					return _projection;
+				float __halfWidth = orthographicSize * aspect;
+				return Matrix4x4.Ortho(-__halfWidth, __halfWidth, -orthographicSize, orthographicSize, -1000f, 1000f);
+			}
+			set
+			{
+				_projection = value;
+				_customProjection = true;
+			}
+		}
 
 		/// <summary>The first active, enabled camera tagged "MainCamera", else the first active camera.</summary>
 		public static Camera main
@@ -28,9 +48,10 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 __position)
 		{
 			Vector3 __local = transform.InverseTransformPoint(__position);
+			Vector3 __view = projectionMatrix.MultiplyPoint(__local);
 			return new Vector3(
-				(__local.x / (orthographicSize * aspect) + 1f) / 2f * Screen.width,
-				(__local.y / orthographicSize + 1f) / 2f * Screen.height,
+				(__view.x + 1f) / 2f * Screen.width,
+				(__view.y + 1f) / 2f * Screen.height,
 				__local.z);
 		}
 	}

@@ -52,6 +52,20 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>An orthographic projection of the box onto -1..1 on each axis.</summary>
+		public static Matrix4x4 Ortho(float __left, float __right, float __bottom, float __top, float __zNear, float __zFar)
+		{
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = 2f / (__right - __left);
+			m.m03 = -(__right + __left) / (__right - __left);
+			m.m11 = 2f / (__top - __bottom);
+			m.m13 = -(__top + __bottom) / (__top - __bottom);
+			m.m22 = -2f / (__zFar - __zNear);
+			m.m23 = -(__zFar + __zNear) / (__zFar - __zNear);
+			m.m33 = 1f;
+			return m;
+		}
+
 		/// <summary>Translation, rotation and scale: a point is scaled, then rotated, then moved.</summary>
 		public static Matrix4x4 TRS(Vector3 __pos, Quaternion __q, Vector3 __s)
 		{
