@@ -79,7 +79,7 @@ namespace Example
 			Art.Column(start, tutorial, combos, highscore, info);
 			
 			InputButton sosial = Art.Button("BTN_SosialToggle", root, 280, 200, null, () => MainMenuLogic.ShowSosial = !MainMenuLogic.ShowSosial);
-			Art.Text("TXT_Sosial", sosial.gameObject, 0, 0, "Vær Sosial");
+			Art.Text("TXT_Sosial", sosial.gameObject, 0, 0, "Lukk");
 			GameObject sosialPod = Art.Hideable("BTN_Sosial", root, 280, 120);
 			InputButton facebook = Art.Button("BTN_Facebook", sosialPod, 0, 0, null, null);
 			Art.Text("TXT_Facebook", facebook.gameObject, 0, 0, "");

@@ -445,8 +445,8 @@ public class GUILogic : MonoBehaviour {
 		}
 		
 		ShowPauseControls(false);
-		ShowGameControls(false);
 		ShowGameOverControls(true);
+		ShowGameControls(false);
 		ShowTutorialOverControls(false);
 	}
 	

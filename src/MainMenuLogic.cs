@@ -61,8 +61,8 @@ public class MainMenuLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// When true, the social button is shown and its label invites the player in. When false, the
-	/// button is hidden and the label becomes "Lukk".
+	/// When true, the social button is shown and the label becomes "Lukk". When false, the button
+	/// is hidden and its label invites the player in.
 	/// </summary>
 	public static bool ShowSosial
 	{
@@ -76,12 +76,12 @@ public class MainMenuLogic : MonoBehaviour
 
 			if (_Instance._showSosial)
 			{
-				_Instance._closeSocialText.text = "Vær Sosial";
+				_Instance._closeSocialText.text = "Lukk";
 				_Instance._btnSosial.Show();
 			}
 			else
 			{
-				_Instance._closeSocialText.text = "Lukk";
+				_Instance._closeSocialText.text = "Vær Sosial";
 				_Instance._btnSosial.Hide();
 			}
 		}

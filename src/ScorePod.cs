@@ -32,6 +32,8 @@ public class ScorePod : MonoBehaviour
 			scoreText.text = currentScore.ToString();
 		}
 		
+		scoreName.text = ScoreManager.Instance.recordAlias;
+		
 		if(scoreType != null)
 		{
 			// The backend name, "Facebook" or "Local", is used as the animation name; with no

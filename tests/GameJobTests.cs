@@ -109,6 +109,12 @@ public class GameJobTests
 			Assert.Equal("960x640", newUser.data1);
 			Assert.StartsWith("rp_", newUser.id_supplied);
 
+			// The social toggle's label names what a tap does.
+			Assert.Equal("Lukk", World.Text(host, "MainMenu/BTN_SosialToggle/TXT_Sosial"));
+			host.TapObject("MainMenu/BTN_SosialToggle");
+			Assert.Equal("Vær Sosial", World.Text(host, "MainMenu/BTN_SosialToggle/TXT_Sosial"));
+			Assert.Null(GameObject.Find("MainMenu/BTN_Sosial"));
+
 			host.Key(KeyCode.Escape);
 			Assert.True(Application.hasQuit);
 		}
@@ -190,6 +196,9 @@ public class GameJobTests
 			Assert.Equal(5, server.BestScores["1000000002"]);
 			GameServer.Event over = Assert.Single(new List<GameServer.Event>(server.Events).FindAll(e => e.type == "gameover"));
 			Assert.Equal("5", over.data2);
+			Assert.NotNull(GameObject.Find("Game_GUI/GameOver/Back/BTN_OpenPost"));
+			Assert.NotNull(GameObject.Find("Game_GUI/GameOver/Back/BTN_OpenTweet"));
+			Assert.Null(GameObject.Find("Game_GUI/GameOver/Back/BTN_PoengTilVenneliste"));
 
 			host.TapObject("Game_GUI/GameOver/Back/BTN_Continue");
 			Assert.Null(World.Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
@@ -197,6 +206,8 @@ public class GameJobTests
 			host.Key(KeyCode.S);
 			host.Wait(4);
 			Assert.Equal("Poeng: 0", World.Text(host, "Game_GUI/GameOver/Back/TXT_Score"));
+			Assert.Null(GameObject.Find("Game_GUI/GameOver/Back/BTN_OpenPost"));
+			Assert.Null(GameObject.Find("Game_GUI/GameOver/Back/BTN_OpenTweet"));
 
 			host.TapObject("Game_GUI/GameOver/Back/BTN_Exit");
 			host.Wait(2);

@@ -169,11 +169,13 @@ public class MenuJobTests
 			Example.Host host = StartWithPrefs(0, 25);
 			Assert.Equal("25", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 			Assert.Equal("Local", PodType());
+			Assert.Equal("Mr. Melk", World.Text(host, "MainMenu/POD_Record/TXT_Name"));
 
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.Wait(1.5f);
 			Assert.Equal("40", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 			Assert.Equal(SOCIAL_BACKEND, PodType());
+			Assert.Equal(FacebookBase.Instance.GetSelf().name, World.Text(host, "MainMenu/POD_Record/TXT_Name"));
 		}
 		finally
 		{
@@ -300,6 +302,7 @@ public class MenuJobTests
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.Wait(1.5f);
 			Assert.Equal(SOCIAL_BACKEND, PodType());
+			Assert.Equal(FacebookBase.Instance.GetSelf().name, World.Text(host, "MainMenu/POD_Record/TXT_Name"));
 
 			// A higher score on the server, seen in the friends' list while signed in, raises the record.
 			SeedScore(PLAYER, 90);
@@ -309,10 +312,12 @@ public class MenuJobTests
 			host.Wait(1);
 			Assert.Equal("90", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 			Assert.Equal(SOCIAL_BACKEND, PodType());
+			Assert.Equal(FacebookBase.Instance.GetSelf().name, World.Text(host, "MainMenu/POD_Record/TXT_Name"));
 
 			host.TapObject("MainMenu/BTN_Sosial/BTN_Facebook");
 			host.Wait(0.1f);
 			Assert.Equal("Local", PodType());
+			Assert.Equal("Mr. Melk", World.Text(host, "MainMenu/POD_Record/TXT_Name"));
 			Assert.Equal("40", World.Text(host, "MainMenu/POD_Record/TXT_Score"));
 		}
 		finally
@@ -340,7 +345,7 @@ public class MenuJobTests
 		host.Key(KeyCode.RightArrow);
 		host.Key(KeyCode.Return);
 		Assert.True(sosialToggle.down);
-		Assert.Equal("Lukk", World.Text(host, "MainMenu/BTN_SosialToggle/TXT_Sosial"));
+		Assert.Equal("Vær Sosial", World.Text(host, "MainMenu/BTN_SosialToggle/TXT_Sosial"));
 		Assert.Null(GameObject.Find("MainMenu/BTN_Sosial"));
 
 		// Down: the first neighbour is hidden, so the marker goes to the secondary one.
