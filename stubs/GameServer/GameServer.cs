@@ -5,8 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -298,53 +296,17 @@ public class GameServer
 	//	Blank picture: a 1x1 transparent PNG
 	//
 
-	static readonly byte[] blankPng = BuildBlankPng();
-
-	static byte[] BuildBlankPng()
-	{
-		MemoryStream __png = new MemoryStream();
-		__png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
-
-		// Width 1, height 1, 8 bits per channel, RGBA, default compression, filter and no interlace.
-		WriteChunk(__png, "IHDR", new byte[] { 0, 0, 0, 1, 0, 0, 0, 1, 8, 6, 0, 0, 0 });
-
-		// One row: filter byte 0, then one transparent pixel.
-		MemoryStream __pixels = new MemoryStream();
-		using (ZLibStream __zlib = new ZLibStream(__pixels, CompressionLevel.Optimal, true))
-			__zlib.Write(new byte[] { 0, 0, 0, 0, 0 }, 0, 5);
-		WriteChunk(__png, "IDAT", __pixels.ToArray());
-
-		WriteChunk(__png, "IEND", new byte[0]);
-		return __png.ToArray();
-	}
-
-	static void WriteChunk(Stream __png, string __type, byte[] __data)
-	{
-		byte[] __typeAndData = new byte[4 + __data.Length];
-		Encoding.ASCII.GetBytes(__type).CopyTo(__typeAndData, 0);
-		__data.CopyTo(__typeAndData, 4);
-
-		WriteBigEndian(__png, (uint)__data.Length);
-		__png.Write(__typeAndData, 0, __typeAndData.Length);
-		WriteBigEndian(__png, Crc32(__typeAndData));
-	}
-
-	static void WriteBigEndian(Stream __stream, uint __value)
-	{
-		__stream.Write(new byte[] { (byte)(__value >> 24), (byte)(__value >> 16), (byte)(__value >> 8), (byte)__value }, 0, 4);
-	}
-
-	static uint Crc32(byte[] __bytes)
-	{
-		uint __crc = 0xFFFFFFFF;
-		foreach (byte __b in __bytes)
-		{
-			__crc ^= __b;
-			for (int i = 0; i < 8; ++i)
-				__crc = (__crc & 1) != 0 ? (__crc >> 1) ^ 0xEDB88320 : __crc >> 1;
-		}
-		return ~__crc;
-	}
+	static readonly byte[] blankPng = {
+		0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A,
+		// IHDR: width 1, height 1, 8 bits per channel, RGBA, default compression, filter and no interlace.
+		0x00, 0x00, 0x00, 0x0D, 0x49, 0x48, 0x44, 0x52, 0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x01,
+		0x08, 0x06, 0x00, 0x00, 0x00, 0x1F, 0x15, 0xC4, 0x89,
+		// IDAT: one row, filter byte 0, then one transparent pixel, zlib-compressed.
+		0x00, 0x00, 0x00, 0x0D, 0x49, 0x44, 0x41, 0x54, 0x78, 0x9C, 0x63, 0x60, 0x60, 0x60, 0x60, 0x00,
+		0x00, 0x00, 0x05, 0x00, 0x01, 0xA5, 0xF6, 0x45, 0x40,
+		// IEND
+		0x00, 0x00, 0x00, 0x00, 0x49, 0x45, 0x4E, 0x44, 0xAE, 0x42, 0x60, 0x82
+	};
 
 	//
 	//	Run on its own: GameServer PORT
