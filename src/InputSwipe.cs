@@ -25,6 +25,10 @@ public class InputSwipe : MonoBehaviour
 		/// Seconds since the touch began.
 		/// </summary>
 		public float duration;
+		/// <summary>
+		/// Whether the touch has left its start point at some time.
+		/// </summary>
+		internal bool moved;
 	}
 
 	public delegate void SwipeHandler(Swipe __swipe);
@@ -41,7 +45,6 @@ public class InputSwipe : MonoBehaviour
 	public event SwipeHandler onSwipeComplete;
 
 	private Dictionary<int, Swipe> _swipes = new Dictionary<int, Swipe>();
-	private List<int> _moved = new List<int>();
 
 	/// <summary>
 	/// Runs after every Update, so an InputButton has handled a release before a swipe reaches the
@@ -60,7 +63,6 @@ public class InputSwipe : MonoBehaviour
 				swipe.id = touch.fingerId;
 				swipe.startPos = touch.position;
 				_swipes[touch.fingerId] = swipe;
-				_moved.Remove(touch.fingerId);
 			}
 			else
 			{
@@ -70,20 +72,19 @@ public class InputSwipe : MonoBehaviour
 			swipe.endPos = touch.position;
 			swipe.delta = swipe.endPos - swipe.startPos;
 
-			if (swipe.delta.sqrMagnitude > 0 && !_moved.Contains(swipe.id))
-				_moved.Add(swipe.id);
+			if (swipe.delta.sqrMagnitude > 0)
+				swipe.moved = true;
 
 			if (touch.phase == TouchPhase.Canceled)
 			{
 				// A canceled touch is no gesture: it only completes.
 				_swipes.Remove(swipe.id);
-				_moved.Remove(swipe.id);
 				if (onSwipeComplete != null)
 					onSwipeComplete(swipe);
 				continue;
 			}
 
-			if (_moved.Contains(swipe.id) || touch.phase == TouchPhase.Ended)
+			if (swipe.moved || touch.phase == TouchPhase.Ended)
 			{
 				if (onSwipe != null)
 					onSwipe(swipe);
@@ -92,7 +93,6 @@ public class InputSwipe : MonoBehaviour
 			if (touch.phase == TouchPhase.Ended)
 			{
 				_swipes.Remove(swipe.id);
-				_moved.Remove(swipe.id);
 				if (onSwipeComplete != null)
 					onSwipeComplete(swipe);
 			}
