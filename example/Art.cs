@@ -141,7 +141,7 @@ namespace Example
 		public static TextMesh TextMesh(string __name, GameObject __parent, float __x, float __y, string __text)
 		{
 			GameObject node = Node(__name, __parent, __x, __y);
-			node.AddComponent<MeshRenderer>().sharedMaterial = _blank;
+			Blank(node);
 			TextMesh text = node.AddComponent<TextMesh>();
 			text.text = __text;
 			return text;
@@ -156,7 +156,7 @@ namespace Example
 			mesh.vertices = new Vector3[] { new Vector3(-w, -h, 0), new Vector3(-w, h, 0), new Vector3(w, h, 0), new Vector3(w, -h, 0) };
 			mesh.triangles = new int[] { 0, 1, 2, 2, 3, 0 };
 			node.AddComponent<MeshFilter>().sharedMesh = mesh;
-			node.AddComponent<MeshRenderer>().sharedMaterial = _blank;
+			Blank(node);
 			return node;
 		}
 		
@@ -171,7 +171,7 @@ namespace Example
 			return button;
 		}
 		
-		/// <summary>A renderer with the blank material and no mesh, e.g. a particle burst's look.</summary>
+		/// <summary>A renderer with the blank material on the node: a quad, a text mesh or a particle burst.</summary>
 		public static Renderer Blank(GameObject __node)
 		{
 			MeshRenderer renderer = __node.AddComponent<MeshRenderer>();
