@@ -103,7 +103,7 @@ public class BallCombo
 		int num = __bounces[0];
 		int prevNum = num;
 		Vector2 currentSwipe = Vector2.zero;
-		int lastNum = 0;
+		int lastNum = num;
 		for(int i = 1; i < __bounces.Count; i++)
 		{
 			lastNum = __bounces[i];

@@ -383,7 +383,7 @@ public class BitmapFont : ScriptableObject
 		
 		// Glyphs gather into a word and are only emitted at a tab, space, newline or the end of
 		// the text. A wrap decision is therefore made per whole word, and one word wider than the
-		// line is never split.
+		// line is never split. A word wraps only off a line that already holds glyphs.
 		Word word = new Word();
 		
 		for (int i = 0; i < length; i++)
@@ -403,7 +403,7 @@ public class BitmapFont : ScriptableObject
 			{
 				if (word.width > 0) //We only insert words
 				{
-					if (__autoLineBreak && word.width + currentWidth > __lineWidth)
+					if (__autoLineBreak && lastLineBegin < vertices.Count && word.width + currentWidth > __lineWidth)
 					{
 						// The previous line is aligned using the width up to its last word, so
 						// trailing whitespace does not shift the alignment.
@@ -425,7 +425,7 @@ public class BitmapFont : ScriptableObject
 				//Newline detected. Force new line and move any remaining characters there
 				if (word.width > 0)
 				{
-					if (__autoLineBreak && word.width + currentWidth > __lineWidth)
+					if (__autoLineBreak && lastLineBegin < vertices.Count && word.width + currentWidth > __lineWidth)
 					{
 						AlignLine(__horizontalAlignment, lastLineWidth, __lineWidth, vertices, lastLineBegin);
 						lastLineBegin = vertices.Count;
@@ -434,8 +434,10 @@ public class BitmapFont : ScriptableObject
 					}
                     lastLineWidth = currentWidth;
                     lastLineWidth += InsertWord(word, vertices, colors, uvs, triangles, currentWidth, currentHeight);
-					AlignLine(__horizontalAlignment, lastLineWidth, __lineWidth, vertices, lastLineBegin);
 				}
+				// The ended line is aligned even when whitespace before the newline already placed
+				// its last word.
+				AlignLine(__horizontalAlignment, lastLineWidth, __lineWidth, vertices, lastLineBegin);
 				// A newline always starts a fresh line, even when no word is pending, so blank
 				// lines still use their full height.
 				lastLineBegin = vertices.Count;
@@ -451,7 +453,7 @@ public class BitmapFont : ScriptableObject
 		
 		if (word.width > 0)
 		{
-			if (__autoLineBreak && word.width + currentWidth > __lineWidth)
+			if (__autoLineBreak && lastLineBegin < vertices.Count && word.width + currentWidth > __lineWidth)
 			{
 				AlignLine(__horizontalAlignment, lastLineWidth, __lineWidth, vertices, lastLineBegin);
 				lastLineBegin = vertices.Count;

@@ -97,7 +97,7 @@ public class FacebookHighscore : MonoBehaviour
 	{
 		// Parsed instead when the request fails or returns empty text; the format is
 		// comma-separated "uid:score" pairs.
-		string __serverScoreReply = "100000001:5,100000002:2,100000003:3,100000004:100,100000005:200,100000006:243,100000007:354,100000008:400,100000009:354,100000010:63";
+		string __serverScoreReply = "1000000001:5,1000000002:2,1000000003:3,1000000004:100,1000000005:200,1000000006:243,1000000007:354,1000000008:400,1000000009:354,1000000010:63";
 		var __url = new StringBuilder();
 		__url.Append("http://scores.example/get_facebook_records.php?users=");
 		// User ids are joined with commas and no trailing comma, e.g. "a,b,c".

@@ -60,10 +60,11 @@ public class FacebookScoreManager : ScoreInterface
 		yield return __request;
 		
 		// Any result is dropped if the user logged out during the request, so a score cannot come
-		// back after logout reset it. The temporary object is not destroyed on this path.
+		// back after logout reset it.
 		if(FacebookBase.Instance.IsLoggedIn() == false)
 		{
 			Debug.LogError("Facebook logged out during UpdateScore!");
+			GameObject.Destroy(__temp);
 			yield break;
 		}
 		

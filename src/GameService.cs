@@ -171,7 +171,10 @@ public static class GameService
                     EventDispatcher.Instance.SendEvent("FacebookScoreRegistered", new System.Collections.Generic.KeyValuePair<string, int>(__report.id_facebook, __report.score));
                 }
 
-                ClearPending();
+                // Only the kept report's own success clears it; a new one that goes through
+                // while the kept one fails again leaves it kept.
+                if (__report == __pending)
+                    ClearPending();
             }
             else
             {

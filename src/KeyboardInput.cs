@@ -117,8 +117,10 @@ public class KeyboardInput : MonoBehaviour
 			HandleInput(InputType.Quit);
 		}
 		
-		// Smoothly move the marker ball to the target position
-		if (getCurrentMenuGroup.startButton != null)
+		// Smoothly move the marker ball to the target position; with every menu group hidden it
+		// rests at the start position.
+		MenuGroup currentGroup = getCurrentMenuGroup;
+		if (currentGroup != null && currentGroup.startButton != null)
 		{
 			this.transform.position = Vector3.Lerp(this.transform.position, markerTargetPosition, markerSpeed * Time.deltaTime);
 			
@@ -222,10 +224,11 @@ public class KeyboardInput : MonoBehaviour
 	
 			break;
 		case InputType.Quit:
-			// Escape does nothing in a menu group without a quit button.
-			if (getCurrentMenuGroup.quitButton != null)
+			// Escape does nothing in a menu group without a quit button, or with every group hidden.
+			MenuGroup quitGroup = getCurrentMenuGroup;
+			if (quitGroup != null && quitGroup.quitButton != null)
 			{
-				getCurrentMenuGroup.quitButton.GetComponent<InputButton>().LaunchHandler();
+				quitGroup.quitButton.GetComponent<InputButton>().LaunchHandler();
 			}
 			break;
 		default:

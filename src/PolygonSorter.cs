@@ -15,14 +15,15 @@ public class PolygonSorter : MonoBehaviour
 	{		
 		var mesh_filter = GetComponent<MeshFilter>();
 		if (mesh_filter != null) {
-			// MeshFilter.mesh gives this object its own mesh instance, but sharedMesh below
-			// changes the asset that every user shares.
+			// MeshFilter.mesh gives this object its own mesh instance; the skinned renderer below
+			// is given its own copy, so the asset that every user shares is left as it is.
 			SortMesh(mesh_filter.mesh, sortAxis, ascending);
 			return;
 		}
 
 		var skinned_mesh_renderer = GetComponent<SkinnedMeshRenderer>();
 		if (skinned_mesh_renderer != null) {
+			skinned_mesh_renderer.sharedMesh = (Mesh)Instantiate(skinned_mesh_renderer.sharedMesh);
 			SortMesh(skinned_mesh_renderer.sharedMesh, sortAxis, ascending);
 		}
 	}

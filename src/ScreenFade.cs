@@ -164,7 +164,8 @@ public class ScreenFade : MonoBehaviour
         // A zero direction means no fade is running, whatever the current alpha.
         if ( Mathf.Abs( _fadeDir ) > 0.0f ) 
         { 
-            if ( _fadeDir > 0.0f && _fade < 1.0f )
+            // A fade asked for where the screen already is completes on its first step.
+            if ( _fadeDir > 0.0f )
             {
                 // Fade the fade in
                 _fade += _fadeDir * Time.deltaTime * FADE_SPEED;
@@ -185,7 +186,7 @@ public class ScreenFade : MonoBehaviour
                     }
                 }
             }
-            else if ( _fadeDir < 0.0f && _fade > 0.0f )
+            else if ( _fadeDir < 0.0f )
             {
                 // Fade the fade out
                 _fade += _fadeDir * Time.deltaTime * FADE_SPEED;
@@ -195,19 +196,18 @@ public class ScreenFade : MonoBehaviour
                 {
                     // Complete the fade
                     _fade = 0.0f;
-                    // Cleared before the handler for the same reason; note the component is
-                    // disabled after the handler, so a fade started from inside this handler is
-                    // switched off again.
+                    // Cleared before the handler for the same reason, and the fader is
+                    // deactivated before it too, so a fade started from inside the handler runs.
                     _fadeDir = 0.0f;  
                     
+                    // Deactivate the fader
+                    enabled = false;
+
                     // Inform the GUI manager that we are completed if needed
                     if ( _onCompleteHandler != null )
                     {
                         _onCompleteHandler();
                     }
-
-                    // Deactivate the fader
-                    enabled = false;
                 }
             }
         }

@@ -20,7 +20,7 @@ public class TouchViz : MonoBehaviour
 	
 	protected void Update()
 	{
-		for (int i = 0; i < Input.touchCount; i++)
+		for (int i = 0; i < Input.touchCount && i < __touches.Length; i++)
 		{
 			__touches[i] = Input.GetTouch(i).position;
 		}

@@ -333,6 +333,7 @@ public class MenuJobTests
 		KeyboardInput keyboard = GameObject.Find("MainMenu/KeyboardInput").GetComponent<KeyboardInput>();
 		InputButton sosialToggle = GameObject.Find("MainMenu/BTN_SosialToggle").GetComponent<InputButton>();
 		sosialToggle.type = InputButton.ButtonType.Check;
+		Hideable sosialPod = GameObject.Find("MainMenu/BTN_Sosial").GetComponent<Hideable>();
 
 		// No neighbour above or left of the start button: the marker stays.
 		host.Key(KeyCode.UpArrow);
@@ -356,9 +357,17 @@ public class MenuJobTests
 		host.Key(KeyCode.Return);
 		Assert.NotNull(GameObject.Find("MainMenu/POD_GameCenter"));
 
+		// A menu whose every group is hidden: the marker rests at its start.
+		List<string> errors = new List<string>();
+		Debug.logged = s => { if (s.Contains("Exception")) errors.Add(s); };
+		keyboard.menuGroups[0].hidable = sosialPod;
+		host.Wait(0.5f);
+		Assert.Equal(new Vector3(480, 320, 0), keyboard.transform.position);
+
 		// The main menu has no quit button: Escape quits the game.
 		host.Key(KeyCode.Escape);
 		Assert.True(Application.hasQuit);
+		Assert.Empty(errors);
 	}
 
 	[Fact]

@@ -39,6 +39,23 @@ public class ScreenTests
 		Assert.Equal(23, fadedIn);
 		Assert.Equal(46, fadedOut);
 		Assert.False(fade.enabled);
+
+		// A fade out on a clear screen completes after the wait frames, and a fade in started from
+		// its handler runs to its own handler; so does a fade in on a full screen.
+		int cleared = 0, full = 0, fullAgain = 0;
+		fade.FadeOut(delegate
+		{
+			cleared = frame;
+			fade.FadeIn(delegate { full = frame; });
+		});
+		for (frame = 1; frame <= 30; frame++)
+			Engine.Frame();
+		fade.FadeIn(delegate { fullAgain = frame; });
+		for (; frame <= 40; frame++)
+			Engine.Frame();
+		Assert.Equal(4, cleared);
+		Assert.Equal(27, full);
+		Assert.Equal(34, fullAgain);
 	}
 
 	static ScrollingContainer List(string __name, float __x, int __lowResPlayers)

@@ -59,6 +59,22 @@ public class ServiceRuleTests
 		{
 			server.Stop();
 		}
+
+		// The kept report fails again (its request goes out at once, offline), the new one then
+		// goes through: the kept one stays kept and goes first next time.
+		Report(host, 50, false);
+		GameService.ReportScore(40, false);
+		server = World.StartServer();
+		try
+		{
+			host.Wait(0.1f);
+			Report(host, 1, false);
+			Assert.Equal(new int[] { 30, 20, 10, 40, 50, 1 }, registered);
+		}
+		finally
+		{
+			server.Stop();
+		}
 	}
 
 	[Fact]

@@ -196,8 +196,11 @@ public class SpriteTests
 		Assert.Equal(new int[] { 3, 4, 5, 6, 7, 8, 0, 1, 2 }, own.triangles);
 		Assert.Equal(vertices, own.vertices);
 		Assert.Equal(triangles, asset.triangles);
-		// A skinned mesh is sorted in place.
-		Assert.Equal(new int[] { 6, 7, 8, 0, 1, 2, 3, 4, 5 }, skinnedAsset.triangles);
+		// A skinned renderer gets its own sorted copy too.
+		Mesh skinnedOwn = skinned.GetComponent<SkinnedMeshRenderer>().sharedMesh;
+		Assert.NotSame(skinnedAsset, skinnedOwn);
+		Assert.Equal(new int[] { 6, 7, 8, 0, 1, 2, 3, 4, 5 }, skinnedOwn.triangles);
+		Assert.Equal(triangles, skinnedAsset.triangles);
 	}
 
 	[Fact]

@@ -112,6 +112,13 @@ public class TextTests
 		// Without automatic breaks everything before the newlines stays on the first line.
 		text.autoLineBreak = false;
 		Assert.Equal(new Vector3(51, -2, 0), TopLeft(MeshOf(text), 4));
+
+		// A word wider than the line that starts the text or a line stays there: no empty line.
+		text.autoLineBreak = true;
+		text.text = "AAAAAAAA\nAAAAAAAA";
+		mesh = MeshOf(text);
+		Assert.Equal(new Vector3(1, -2, 0), TopLeft(mesh, 0));
+		Assert.Equal(new Vector3(1, -26, 0), TopLeft(mesh, 8));
 	}
 
 	[Fact]
@@ -138,6 +145,12 @@ public class TextTests
 				Assert.Equal(new Vector3(1 + shift2[i], -22 + lift[j], 0), TopLeft(mesh, 4));
 			}
 		}
+
+		// A space before a newline: the ended line is aligned by its width up to its last word.
+		text.text = "AA \nA";
+		text.horizontalAlignment = HorizontalAlignment.Right;
+		text.verticalAlignment = VerticalAlignment.Top;
+		Assert.Equal(new Vector3(1 - 20, -2, 0), TopLeft(MeshOf(text), 0));
 	}
 
 	[Fact]
