@@ -60,7 +60,7 @@ public class MenuJobTests
 	// ---- jobs ----
 
 	[Fact]
-	public void Job08_FriendsHighscore_SortedByServerScores_PlayerHighlighted_CloseReturnsToMenu()
+	public void FriendsHighscore_SortedByServerScores_PlayerHighlighted_CloseReturnsToMenu()
 	{
 		GameServer server = World.StartServer();
 		try
@@ -101,7 +101,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job09_SignIns_InAndOut_AutoLoginOnNextStart()
+	public void SignIns_InAndOut_AutoLoginOnNextStart()
 	{
 		GameServer server = World.StartServer();
 		try
@@ -145,7 +145,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job10_Credits_LowResScreenFor480Wide_BackToMenu()
+	public void Credits_LowResScreenFor480Wide_BackToMenu()
 	{
 		Example.Host host = World.MainMenu(false, 480, 320);
 		host.TapObject("MainMenu/BTN_Info");
@@ -159,7 +159,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job11_RecordPod_ShowsBestRecordAndBackEnd_ServerScoreRaisesIt()
+	public void RecordPod_ShowsBestRecordAndBackEnd_ServerScoreRaisesIt()
 	{
 		GameServer server = World.StartServer();
 		try
@@ -184,7 +184,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job12_KeyboardMenus_ArrowsMoveMarker_EnterLaunches_EscapeTakesQuitButton()
+	public void KeyboardMenus_ArrowsMoveMarker_EnterLaunches_EscapeTakesQuitButton()
 	{
 		Example.Host host = World.MainMenu();
 		for (int i = 0; i < 4; i++)
@@ -205,7 +205,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job13_MessageBox_OkAndCancelButtons()
+	public void MessageBox_OkAndCancelButtons()
 	{
 		Example.Host host = World.MainMenu();
 		List<bool> results = new List<bool>();
