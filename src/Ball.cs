@@ -112,7 +112,7 @@ public class Ball : MonoBehaviour
 			graphic.localScale = 
 				Vector3.one * 
 				1.3333f / 
-				((float)width / (float)(height));
+				((float)width / height);
 		}
 		if(shadow != null) 
 		{
@@ -173,8 +173,8 @@ public class Ball : MonoBehaviour
 	{
 		useGUILayout = false;
 		
-		InputSwipe InputSwipe = Support.FindObjectOfType<InputSwipe>();
-		InputSwipe.onSwipe += OnSwipe;
+		InputSwipe inputSwipe = Support.FindObjectOfType<InputSwipe>();
+		inputSwipe.onSwipe += OnSwipe;
 		
 		renderer.material.color = color;
 		
@@ -298,8 +298,8 @@ public class Ball : MonoBehaviour
 						eventGoingDownHeight = DOWN_EVENT_HIGHBOUNCE_HEIGHT;
 					}
 					
-					float timeToGround = -bounceVel.y/Physics.gravity.y;
-					float bounceTime = timeToGround * 2;
+					float timeToApex = -bounceVel.y/Physics.gravity.y;
+					float bounceTime = timeToApex * 2;
 					
 					// A high bounce reports half of its flight time, to the apex. The other half
 					// is pushed as an empty history entry. A low bounce reports the whole flight.
@@ -452,7 +452,7 @@ public class Ball : MonoBehaviour
 		
 		// The ball is drawn between the last two physics positions so motion looks smooth at any
 		// frame rate.
-		Vector3 myPos = Vector3.Lerp((Vector3)prevPos, (Vector3)position, Support.FixedTimeLerp());
+		Vector3 myPos = Vector3.Lerp(prevPos, position, Support.FixedTimeLerp());
 		transform.position = myPos;
 		
 		int virtualWidth = Screen.width, virtualHeight = Screen.height;
@@ -527,17 +527,17 @@ public class Ball : MonoBehaviour
 			// units outside the grid edges.
 			float shadowAlpha = Mathf.InverseLerp(bounceHeight + 3.0f, bounceHeight, myPos.y);
 			
-			float dg = pos.x - (BallManager.Instance.grid + BallManager.Instance.gridOffset);
-			float dl = pos.x - (BallManager.Instance.gridOffset);
+			float pastRightEdge = pos.x - (BallManager.Instance.grid + BallManager.Instance.gridOffset);
+			float pastLeftEdge = pos.x - (BallManager.Instance.gridOffset);
 			
-			if(dg > 0)
+			if(pastRightEdge > 0)
 			{	
-				shadowAlpha *= Mathf.InverseLerp(0.5f, 0, dg);
+				shadowAlpha *= Mathf.InverseLerp(0.5f, 0, pastRightEdge);
 			}
 			
-			if(dl < 0)
+			if(pastLeftEdge < 0)
 			{
-				shadowAlpha *= Mathf.InverseLerp(-0.5f, 0, dl);
+				shadowAlpha *= Mathf.InverseLerp(-0.5f, 0, pastLeftEdge);
 			}
 			
 			shadow.renderer.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, shadowAlpha * 0.5f));
@@ -613,17 +613,17 @@ public class Ball : MonoBehaviour
 		// bounce.
 		Vector2 nswipe = swipe.delta / Screen.height;
 		float sqr = nswipe.sqrMagnitude;
-		if(sqr > 0.010000001f)
+		if(sqr > 0.1f * 0.1f)
 		{
 			// Angle from straight up: under 30° is high and straight, 30–60° is high and diagonal,
 			// anything else is low and sideways.
-			float dot = Vector2.Angle(nswipe, Vector2.up);
-			if(dot < 30)
+			float angle = Vector2.Angle(nswipe, Vector2.up);
+			if(angle < 30)
 			{
 				bounceHigh = true;
 				bounceVel.x = 0;
 			}
-			else if(dot < 60)
+			else if(angle < 60)
 			{
 				bounceHigh = true;
 				bounceVel.x = Mathf.Sign(swipe.delta.x);	

@@ -68,8 +68,8 @@ public class BallCombo
 	
 	public bool BuildComboSwipes(out Vector2[] __leftBall, out Vector2[] __rightBall)
 	{
-		List<int> combis 	= new List<int>(_leftBall);
-		List<int> combisR = new List<int>(_rightBall);
+		List<int> leftSides = new List<int>(_leftBall);
+		List<int> rightSides = new List<int>(_rightBall);
 		
 		bool addedFirst = false;
 		
@@ -77,15 +77,15 @@ public class BallCombo
 		// at centre, gets a start of left -1 and right 1 added in front. A swipe is only derived
 		// from a change between entries. The return value tells the caller that this start was
 		// added.
-		if(combis[0] == 0 || (!singleBall && combisR[0] == 0))
+		if(leftSides[0] == 0 || (!singleBall && rightSides[0] == 0))
 		{
-			combis.Insert(0, -1);
-			combisR.Insert(0, 1);
+			leftSides.Insert(0, -1);
+			rightSides.Insert(0, 1);
 			addedFirst = true;
 		}
 		
-		__leftBall = BuildSingleBallSwipes(combis);
-		__rightBall = BuildSingleBallSwipes(combisR);
+		__leftBall = BuildSingleBallSwipes(leftSides);
+		__rightBall = BuildSingleBallSwipes(rightSides);
 		
 		return addedFirst;
 	}
@@ -100,36 +100,36 @@ public class BallCombo
 	{
 		List<Vector2> _swipes = new List<Vector2>();
 		
-		int num = __bounces[0];
-		int prevNum = num;
+		int firstSide = __bounces[0];
+		int prevSide = firstSide;
 		Vector2 currentSwipe = Vector2.zero;
-		int lastNum = num;
+		int lastSide = firstSide;
 		for(int i = 1; i < __bounces.Count; i++)
 		{
-			lastNum = __bounces[i];
+			lastSide = __bounces[i];
 			
-			if(lastNum == 0)
+			if(lastSide == 0)
 			{
 				currentSwipe.y = 1.0f;
 			}
-			else if(lastNum * prevNum > 0)	
+			else if(lastSide * prevSide > 0)	
 			{
 				currentSwipe.x = 0;
 				_swipes.Add(currentSwipe);
 				currentSwipe = Vector2.zero;
-				prevNum = lastNum;
+				prevSide = lastSide;
 			}
 			else
 			{
-				currentSwipe.x = lastNum < 0 ? -1.0f : 1.0f;
+				currentSwipe.x = lastSide < 0 ? -1.0f : 1.0f;
 				_swipes.Add(currentSwipe);
 				currentSwipe = Vector2.zero;
-				prevNum = lastNum;
+				prevSide = lastSide;
 			}
 		}
 		
 		// A sequence that ends on 0 still yields its pending high swipe.
-		if(lastNum == 0)
+		if(lastSide == 0)
 			_swipes.Add(currentSwipe);
 		
 		return _swipes.ToArray();
@@ -356,7 +356,7 @@ public class BallCombo
 	private bool CheckExitSwipes(Vector2I __currentSwipe, List<Vector2I> __exitSwipes)
 	{
 		// With no exit swipes listed, any exit is accepted.
-		bool anyValid = __exitSwipes.Count == 0 ? true : false;
+		bool anyValid = __exitSwipes.Count == 0;
 		
 		for(int i = 0; i < __exitSwipes.Count; i++)
 		{

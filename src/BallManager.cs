@@ -25,7 +25,7 @@ public class BallManager : MonoBehaviour {
 	/// <summary>
 	/// Starts at -1 until the first Reset or running Update counts the balls.
 	/// </summary>
-	private int _balls = -1;
+	private int _ballCount = -1;
 	private List<BallCombo> _combos = new List<BallCombo>();
 	public Ball[] balls;
 	public TextMesh scoreText;
@@ -53,7 +53,7 @@ public class BallManager : MonoBehaviour {
 
 	public static BallManager Instance { get { return _instance; } }
 	
-	public int ballCount { get { return _balls; } }
+	public int ballCount { get { return _ballCount; } }
 	
 	public int score {
 		get { return _score; }
@@ -110,9 +110,9 @@ public class BallManager : MonoBehaviour {
 			GameService.ReportEvent("version", "v1.03", string.Empty, string.Empty, OnRegisteredClientVersion, "v1.03");
 	}
 	
-	private void OnRegisteredClientVersion(bool __success, string __passTrough) {
+	private void OnRegisteredClientVersion(bool __success, string __passThrough) {
 		if (__success)  // on a successful report, save this to playerprefs so that we dont resport it next time we run this client version
-			PlayerPrefs.SetInt("RegisteredClientVersion" + __passTrough, 1);
+			PlayerPrefs.SetInt("RegisteredClientVersion" + __passThrough, 1);
 	}
 
 	protected void Start() {
@@ -132,7 +132,7 @@ public class BallManager : MonoBehaviour {
 		for (int i = 0; i < _combos.Count; i++) {
 			// Single-ball combos cannot progress while more than one ball is in play, so they are
 			// reset instead of fed.
-			if (_balls > 1 && _combos[i].singleBall) {
+			if (_ballCount > 1 && _combos[i].singleBall) {
 				_combos[i].Reset();
 				continue;
 			}
@@ -152,11 +152,11 @@ public class BallManager : MonoBehaviour {
 	protected void FixedUpdate() {
 		// check for combo completions
 		if (Time.time > _comboCheckTime) {
-			BallCombo comboMessage = null;
+			BallCombo bestCombo = null;
 			for (int i = 0; i < _combos.Count; i++) {
 				BallCombo combo = _combos[i];
 				
-				if (_balls > 1 && combo.singleBall) {
+				if (_ballCount > 1 && combo.singleBall) {
 					combo.Reset();
 					continue;
 				}
@@ -171,24 +171,24 @@ public class BallManager : MonoBehaviour {
 				if (combo.CheckCombo()) {
 					// When several combos complete on the same check, only the highest scoring one
 					// is shown and scored.
-					if (comboMessage == null || comboMessage.score < combo.score) {
-						comboMessage = combo;
+					if (bestCombo == null || bestCombo.score < combo.score) {
+						bestCombo = combo;
 						_lastCombo = i;
 					}
 				}
 			}
 			
-			if (comboMessage != null) {
-				ShowMessage(comboMessage.wrapName);
-				ComboScore.SetScore = comboMessage.score;
+			if (bestCombo != null) {
+				ShowMessage(bestCombo.wrapName);
+				ComboScore.SetScore = bestCombo.score;
 				if (mode == Mode.Game) {
-					score += comboMessage.score;
-					AchievementManager.ReportAchievement(comboMessage.identifier);
+					score += bestCombo.score;
+					AchievementManager.ReportAchievement(bestCombo.identifier);
 					AchievementManager.ResendCachedAchievements();
 				}
-				if (comboMessage.completeHandler != null)
-					comboMessage.completeHandler(comboMessage);
-				EventDispatcher.Instance.SendEvent("ComboCompleted", comboMessage);
+				if (bestCombo.completeHandler != null)
+					bestCombo.completeHandler(bestCombo);
+				EventDispatcher.Instance.SendEvent("ComboCompleted", bestCombo);
 			}
 			
 			_comboCheckTime += _comboCheckInterval;
@@ -245,14 +245,14 @@ public class BallManager : MonoBehaviour {
 					AchievementManager.ReportAchievement("duration_thirtyminutes");
 			}
 
-			_balls = 0;
+			_ballCount = 0;
 			for (int i = 0; i < balls.Length; i++) {
 				if (balls[i].dead || !balls[i].gameObject.active)
 					continue;
-				_balls++;
+				_ballCount++;
 			}
 			// Only Game mode can end; tutorial and demo keep running with no balls.
-			if (mode == Mode.Game && _balls == 0) {
+			if (mode == Mode.Game && _ballCount == 0) {
 				running = false;
 				gameOver = true;
 				EventDispatcher.Instance.SendEvent("GameOver", _score);
@@ -274,22 +274,22 @@ public class BallManager : MonoBehaviour {
 		// update spawn buttons
 		if (spawnButtons != null) {
 			for (int i = 0; i < spawnButtons.Length; i++) {
-				bool enabled = false;
+				bool showButton = false;
 
 				if (i > 0 && !allowTwoBalls) {
 					// only allow one ball in the game
 				} else {
 					if (!gameOver && spawnBall < 0 && !balls[i].isActive) {
 						if (i == 0 && !startWithLeftBall)
-							enabled = true;
+							showButton = true;
 						if (i == 1 && !startWithRightBall)
-							enabled = true;
+							showButton = true;
 					}
 				}
 				
 				// Spawn buttons are shown and hidden here only in Tutorial mode.
-				if (mode == Mode.Tutorial && spawnButtons[i].gameObject.active != enabled)
-					spawnButtons[i].gameObject.SetActiveRecursively(enabled);
+				if (mode == Mode.Tutorial && spawnButtons[i].gameObject.active != showButton)
+					spawnButtons[i].gameObject.SetActiveRecursively(showButton);
 			}
 		}
 
@@ -468,7 +468,7 @@ public class BallManager : MonoBehaviour {
 		running = false;
 		for (int i = 0; i < balls.Length; i++)
 			balls[i].gameObject.SetActiveRecursively(false);
-		_balls = 0;
+		_ballCount = 0;
 	}
 
 	public void SetSpawnButtons(InputButton __left, InputButton __right) {
