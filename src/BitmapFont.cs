@@ -101,14 +101,14 @@ public class BitmapFont : ScriptableObject
 		for (int i = 0; i < characters.Length; i++)
 		{
 			Character c = characters[i];
-            c.u = (float)c.x / width;
+            c.u = c.x / width;
 			// Sheet y counts down from the top row, while texture v counts up from the bottom. On
 			// a 256-high sheet, a glyph at y=10 with height 20 has topY 245 and bottomY 226, so v
 			// = 226/256.
 			int topY = __sheet.height - 1 - c.y;
 			int bottomY = topY - c.height + 1;
-			c.v = (float)bottomY / height;
-			c.uvWidth = (float)c.width / width;
+			c.v = bottomY / height;
+			c.uvWidth = c.width / width;
 			c.uvHeight = c.height / height;
 		}
 	}
@@ -197,18 +197,18 @@ public class BitmapFont : ScriptableObject
 		{
 			switch (__bytes[__offset])
 			{
-				case (byte)134: //Æ
-					return (byte)198;
-				case (byte)166: //æ
-					return (byte)230;
-				case (byte)152: //Ø
-					return (byte)216;
-				case (byte)184: //ø
-					return (byte)248;
-				case (byte)133: //Å
-					return (byte)197;
-				case (byte)165: //å
-					return (byte)229;
+				case 134: //Æ
+					return 198;
+				case 166: //æ
+					return 230;
+				case 152: //Ø
+					return 216;
+				case 184: //ø
+					return 248;
+				case 133: //Å
+					return 197;
+				case 165: //å
+					return 229;
 			}
 		}
 		return SPACE;
@@ -233,14 +233,14 @@ public class BitmapFont : ScriptableObject
 			// Each character is mapped by its distance from 'A'. Letters become 10 and up, and
 			// bytes below 'A' are shifted by 17, which turns '0'..'9' into 0..9. So "FF" gives
 			// 15*16+15 = 255, or 1.0. Lowercase letters are not treated as hex.
-			int r0 = __bytes[__offset + 1] - 65;
-			int g0 = __bytes[__offset + 3] - 65;
-			int b0 = __bytes[__offset + 5] - 65;
-			int a0 = __bytes[__offset + 7] - 65;
-			int r1 = __bytes[__offset + 2] - 65;
-			int g1 = __bytes[__offset + 4] - 65;
-			int b1 = __bytes[__offset + 6] - 65;
-			int a1 = __bytes[__offset + 8] - 65;
+			int r0 = __bytes[__offset + 1] - 'A';
+			int g0 = __bytes[__offset + 3] - 'A';
+			int b0 = __bytes[__offset + 5] - 'A';
+			int a0 = __bytes[__offset + 7] - 'A';
+			int r1 = __bytes[__offset + 2] - 'A';
+			int g1 = __bytes[__offset + 4] - 'A';
+			int b1 = __bytes[__offset + 6] - 'A';
+			int a1 = __bytes[__offset + 8] - 'A';
 			
 			if (r0 < 0) r0 += 17; else r0 += 10;
 			if (g0 < 0) g0 += 17; else g0 += 10;
@@ -279,13 +279,11 @@ public class BitmapFont : ScriptableObject
         // Room for three dots is kept, so the cut point is the last byte that still leaves space
         // for the "..." suffix.
         var dotWidth = characters[DOT].advanceX;
-        int lastSpaceIndex = 0;
+        int lastFitIndex = 0;
 
         for (int i = 0; i < length; i++)
         {
-            byte code = utf8[i];
-
-            code = BitmapFont.UpdateColorCode(utf8, ref i, ref color);
+            byte code = BitmapFont.UpdateColorCode(utf8, ref i, ref color);
 
             if (code == 195)
             {
@@ -296,15 +294,14 @@ public class BitmapFont : ScriptableObject
             currentWidth += character.advanceX;
             if (currentWidth + dotWidth * 3 <= __maxWidth)
             {
-                // This stores a byte index, not a space position. A cut at this index could split
-                // a multi-byte character, because the slice is decoded as UTF-8.
-                lastSpaceIndex = i;
+                // A cut at this byte index could split a multi-byte character, because the slice
+                // is decoded as UTF-8.
+                lastFitIndex = i;
             }
 
             if (currentWidth > __maxWidth)
             {
-                string clipped = System.Text.Encoding.UTF8.GetString(utf8, 0, lastSpaceIndex + 1) + "...";
-                return clipped;
+                return System.Text.Encoding.UTF8.GetString(utf8, 0, lastFitIndex + 1) + "...";
             }
         }
 
@@ -388,9 +385,7 @@ public class BitmapFont : ScriptableObject
 		
 		for (int i = 0; i < length; i++)
 		{
-			byte code = utf8[i];
-			
-			code = BitmapFont.UpdateColorCode(utf8, ref i, ref color);
+			byte code = BitmapFont.UpdateColorCode(utf8, ref i, ref color);
 			
             if (code == 195)
 			{
@@ -553,16 +548,14 @@ public class BitmapFont : ScriptableObject
 			__vertices.Add(new Vector3(right, top, 0.0f));
 			__vertices.Add(new Vector3(right, bottom, 0.0f));
 			
-			// Here topv holds the glyph's lower v, so the quad's bottom vertex samples the lower
-			// edge of the glyph.
 			float leftu = character.u;
 			float rightu = character.u + character.uvWidth;
-			float topv = character.v;
-			float bottomv = character.v + character.uvHeight;
-			__uvs.Add(new Vector2(leftu, topv));
-			__uvs.Add(new Vector2(leftu, bottomv));
-			__uvs.Add(new Vector2(rightu, bottomv));
-			__uvs.Add(new Vector2(rightu, topv));
+			float lowerV = character.v;
+			float upperV = character.v + character.uvHeight;
+			__uvs.Add(new Vector2(leftu, lowerV));
+			__uvs.Add(new Vector2(leftu, upperV));
+			__uvs.Add(new Vector2(rightu, upperV));
+			__uvs.Add(new Vector2(rightu, lowerV));
 			
 			__colors.Add(color);
 			__colors.Add(color);
