@@ -41,20 +41,18 @@ public class ComboHistory : MonoBehaviour {
 		
 		// Two quads per row (background and overlay), four vertices each; e.g. length 5 gives 40
 		// vertices.
-		int length = this.length * 4 * 2;
+		int vertexCount = length * 4 * 2;
 		
-		vertices = new Vector3[length];
+		vertices = new Vector3[vertexCount];
 
-		uvs = new Vector2[length];
+		uvs = new Vector2[vertexCount];
 		
-		colors = new Color[length];
+		colors = new Color[vertexCount];
 
 		// Two triangles per quad, six indices: 0-1-2 and 2-3-0.
-		int indicesLength = this.length * 6 * 2;
+		int[] indices = new int[length * 6 * 2];
 		
-		int[] indices = new int[indicesLength];
-		
-		for (int i = 0, e = this.length * 2; i < e; i++) {
+		for (int i = 0, e = length * 2; i < e; i++) {
 			indices[i * 6 + 0] = i * 4 + 0;
 			indices[i * 6 + 1] = i * 4 + 1;
 			indices[i * 6 + 2] = i * 4 + 2;
@@ -63,7 +61,7 @@ public class ComboHistory : MonoBehaviour {
 			indices[i * 6 + 5] = i * 4 + 0;
 		}
 		
-		for (int i = 0; i < length; i++)
+		for (int i = 0; i < vertexCount; i++)
 			colors[i] = baseColor;
 
 		mesh.vertices = vertices;
@@ -88,25 +86,25 @@ public class ComboHistory : MonoBehaviour {
 	private void UpdateMesh() {
 		float curTop = 0;
 		int i = 0;
-		int n = 0;
+		int row = 0;
 		foreach (Quad quad in quads) {
-			SpriteSet.Sprite background = quad.background;
+			SpriteSet.Sprite sprite = quad.background;
 			
 			// Rows stack downward by each background's height plus rowSpacing.
-			curTop -= background.sourcePixelSize.y;
+			curTop -= sprite.sourcePixelSize.y;
 			quad.targetPosition.y = curTop;
 			
 			// Alpha falls with row index; e.g. length 5 gives 1, 0.8, 0.6, 0.4, 0.2.
-			float alpha = 1 - Mathf.Clamp01((float) n / length);
+			float alpha = 1 - Mathf.Clamp01((float) row / length);
 			
 			// The top row snaps into place; the rest ease toward their targets.
-			if (n == 0)
+			if (row == 0)
 				quad.position = quad.targetPosition;
 			else
 				quad.position = Vector2.Lerp(quad.position, quad.targetPosition, Time.deltaTime * scrollSpeed);
 			
 			
-			if (n == 0 && hideTop) {
+			if (row == 0 && hideTop) {
 				vertices[i + 0] = Vector3.zero;
 				vertices[i + 1] = Vector3.zero;
 				vertices[i + 2] = Vector3.zero;
@@ -115,20 +113,20 @@ public class ComboHistory : MonoBehaviour {
 				Vector2 pos = quad.position;
 				
 				// The top row shakes only while it has no overlay yet.
-				if (n == 0 && quad.overlay == null)
+				if (row == 0 && quad.overlay == null)
 					pos += Random.insideUnitCircle * shakeTop;
 				
-				vertices[i + 0] = new Vector3(pos.x + background.padding.x                            , pos.y + background.padding.y                             , 0);
-				vertices[i + 1] = new Vector3(pos.x + background.padding.x                            , pos.y + background.padding.y + background.pixelSize.y    , 0);
-				vertices[i + 2] = new Vector3(pos.x + background.padding.x + background.pixelSize.x   , pos.y + background.padding.y + background.pixelSize.y    , 0);
-				vertices[i + 3] = new Vector3(pos.x + background.padding.x + background.pixelSize.x   , pos.y + background.padding.y                             , 0);
+				vertices[i + 0] = new Vector3(pos.x + sprite.padding.x                            , pos.y + sprite.padding.y                             , 0);
+				vertices[i + 1] = new Vector3(pos.x + sprite.padding.x                            , pos.y + sprite.padding.y + sprite.pixelSize.y    , 0);
+				vertices[i + 2] = new Vector3(pos.x + sprite.padding.x + sprite.pixelSize.x   , pos.y + sprite.padding.y + sprite.pixelSize.y    , 0);
+				vertices[i + 3] = new Vector3(pos.x + sprite.padding.x + sprite.pixelSize.x   , pos.y + sprite.padding.y                             , 0);
 	
-				uvs[i + 0] = new Vector2(background.source.x                                         , background.source.y                    );
-				uvs[i + 1] = new Vector2(background.source.x                                         , background.source.y + background.source.height);
-				uvs[i + 2] = new Vector2(background.source.x + background.source.width, background.source.y + background.source.height);
-				uvs[i + 3] = new Vector2(background.source.x + background.source.width, background.source.y                    );
+				uvs[i + 0] = new Vector2(sprite.source.x                                         , sprite.source.y                    );
+				uvs[i + 1] = new Vector2(sprite.source.x                                         , sprite.source.y + sprite.source.height);
+				uvs[i + 2] = new Vector2(sprite.source.x + sprite.source.width, sprite.source.y + sprite.source.height);
+				uvs[i + 3] = new Vector2(sprite.source.x + sprite.source.width, sprite.source.y                    );
 				
-				Color color = n == 0 ? Color.white : baseColor;
+				Color color = row == 0 ? Color.white : baseColor;
 				color.a = alpha;
 
 				colors[i + 0] = color;
@@ -139,30 +137,30 @@ public class ComboHistory : MonoBehaviour {
 
 			i += 4;
 			
-			background = quad.overlay;
+			sprite = quad.overlay;
 			
 			// Unused overlay quads collapse to zero size so they draw nothing.
-			if (background == null) {
+			if (sprite == null) {
 				vertices[i + 0] = Vector3.zero;
 				vertices[i + 1] = Vector3.zero;
 				vertices[i + 2] = Vector3.zero;
 				vertices[i + 3] = Vector3.zero;
 			} else {
-				vertices[i + 0] = new Vector3(quad.position.x + background.padding.x                          , quad.position.y + background.padding.y                             , 0);
-				vertices[i + 1] = new Vector3(quad.position.x + background.padding.x                          , quad.position.y + background.padding.y + background.pixelSize.y    , 0);
-				vertices[i + 2] = new Vector3(quad.position.x + background.padding.x + background.pixelSize.x , quad.position.y + background.padding.y + background.pixelSize.y    , 0);
-				vertices[i + 3] = new Vector3(quad.position.x + background.padding.x + background.pixelSize.x , quad.position.y + background.padding.y                             , 0);
+				vertices[i + 0] = new Vector3(quad.position.x + sprite.padding.x                          , quad.position.y + sprite.padding.y                             , 0);
+				vertices[i + 1] = new Vector3(quad.position.x + sprite.padding.x                          , quad.position.y + sprite.padding.y + sprite.pixelSize.y    , 0);
+				vertices[i + 2] = new Vector3(quad.position.x + sprite.padding.x + sprite.pixelSize.x , quad.position.y + sprite.padding.y + sprite.pixelSize.y    , 0);
+				vertices[i + 3] = new Vector3(quad.position.x + sprite.padding.x + sprite.pixelSize.x , quad.position.y + sprite.padding.y                             , 0);
 				
 				if (quad.overlayMirrored) {
-					uvs[i + 0] = new Vector2(background.source.x + background.source.width                   , background.source.y                    );
-					uvs[i + 1] = new Vector2(background.source.x + background.source.width                   , background.source.y + background.source.height);
-					uvs[i + 2] = new Vector2(background.source.x                   , background.source.y + background.source.height);
-					uvs[i + 3] = new Vector2(background.source.x                   , background.source.y                    );
+					uvs[i + 0] = new Vector2(sprite.source.x + sprite.source.width                   , sprite.source.y                    );
+					uvs[i + 1] = new Vector2(sprite.source.x + sprite.source.width                   , sprite.source.y + sprite.source.height);
+					uvs[i + 2] = new Vector2(sprite.source.x                   , sprite.source.y + sprite.source.height);
+					uvs[i + 3] = new Vector2(sprite.source.x                   , sprite.source.y                    );
 				} else {
-					uvs[i + 0] = new Vector2(background.source.x                                         , background.source.y                    );
-					uvs[i + 1] = new Vector2(background.source.x                                         , background.source.y + background.source.height);
-					uvs[i + 2] = new Vector2(background.source.x + background.source.width, background.source.y + background.source.height);
-					uvs[i + 3] = new Vector2(background.source.x + background.source.width, background.source.y                    );
+					uvs[i + 0] = new Vector2(sprite.source.x                                         , sprite.source.y                    );
+					uvs[i + 1] = new Vector2(sprite.source.x                                         , sprite.source.y + sprite.source.height);
+					uvs[i + 2] = new Vector2(sprite.source.x + sprite.source.width, sprite.source.y + sprite.source.height);
+					uvs[i + 3] = new Vector2(sprite.source.x + sprite.source.width, sprite.source.y                    );
 				}
 				
 				Color color = new Color(1, 1, 1, alpha);
@@ -177,7 +175,7 @@ public class ComboHistory : MonoBehaviour {
 			
 			curTop -= rowSpacing;
 			
-			n++;
+			row++;
 		}
 		
 		mesh.vertices = vertices;

@@ -26,7 +26,7 @@ public class ComboOverview : MonoBehaviour
 		EventDispatcher.Instance.AddHandler("CombosAssigned", OnCombosAssigned);
 	}
 	
-	private void OnCombosAssigned(string __eventIndex, object __param)
+	private void OnCombosAssigned(string __event, object __param)
 	{
 		var container = GetComponent<ScrollingContainer>();
 		// Scrolling cancels every press, so a drag over the list does not also count as a tap.
@@ -38,34 +38,34 @@ public class ComboOverview : MonoBehaviour
 		
 		for(int c = 0; c < combos.Count; ++c)
 		{
-			var one = combos[c];
-			Transform button = container.AddEntry(template, one.name);
-			button.Find("NUM").GetComponent<TextMesh>().text = one.score + "p";
+			var combo = combos[c];
+			Transform button = container.AddEntry(template, combo.name);
+			button.Find("NUM").GetComponent<TextMesh>().text = combo.score + "p";
 			
-			var txtMesh1 = button.Find("TXT").GetComponent<TextMesh>();
-			txtMesh1.text = one.name;
+			var txtMesh = button.Find("TXT").GetComponent<TextMesh>();
+			txtMesh.text = combo.name;
 			
 			// Both materials are cloned once from the first entry's text material and shared by
 			// every button, so recolouring leaves the template's material untouched.
 			if (txtUpMaterial == null)
 			{
-				txtUpMaterial = new Material(txtMesh1.renderer.sharedMaterial);
+				txtUpMaterial = new Material(txtMesh.renderer.sharedMaterial);
 				txtUpMaterial.SetColor ("_Color", txtUpColor); 
 			}
 			if (txtDownMaterial == null)
 			{
-				txtDownMaterial = new Material(txtMesh1.renderer.sharedMaterial);
+				txtDownMaterial = new Material(txtMesh.renderer.sharedMaterial);
 				txtDownMaterial.SetColor ("_Color", txtDownColor); 
 			}
 			
-			txtMesh1.renderer.sharedMaterial = txtUpMaterial;
+			txtMesh.renderer.sharedMaterial = txtUpMaterial;
 			
-			var setup = button.GetComponent<InputButton>();
-			setup.enabled   = true;
-			setup.data      = one;
-			setup.SetHandler(OnComboButton);
+			var inputButton = button.GetComponent<InputButton>();
+			inputButton.enabled   = true;
+			inputButton.data      = combo;
+			inputButton.SetHandler(OnComboButton);
 			
-			this.buttons.Add(setup);
+			this.buttons.Add(inputButton);
 		}
 		
 		// The template is gone after this, so CombosAssigned must only be handled once.

@@ -57,8 +57,7 @@ public class ComboScore : MonoBehaviour
 		if (life <= 0.0f)
 			enabled = false;
 		
-        float deltaTime = Time.deltaTime;
-		life -= deltaTime;
+		life -= Time.deltaTime;
 		
         _txtColor.a = life;
         renderer.material.SetColor("_TintColor", _Instance._txtColor);

@@ -109,8 +109,7 @@ public class FacebookHighscore : MonoBehaviour
 		}
 		
 
-		var __strURL = __url.ToString();
-		WWW __request = new WWW(__strURL);
+		WWW __request = new WWW(__url.ToString());
 		yield return __request;
 		if(string.IsNullOrEmpty(__request.error) && __request.text != string.Empty)
 			__serverScoreReply = __request.text;

@@ -41,13 +41,13 @@ public class FacebookWeb : FacebookBase
     protected override void PerformGraphRequest( string __feed, string __httpMethod, Dictionary<string, string> __params )
     {
         // Copied into a Hashtable because the JSON encoder takes that type.
-        Hashtable __htfs = new Hashtable ();
+        Hashtable __table = new Hashtable ();
         if (__params != null) {
             foreach (KeyValuePair<string, string> __pair in __params)
-                __htfs.Add (__pair.Key, __pair.Value);
+                __table.Add (__pair.Key, __pair.Value);
         }
         // Needs to be exucuted in Co-Routine since we fetch from php server
-        StartCoroutine(PerformGraphRequestAsync(__feed, __httpMethod, __htfs));
+        StartCoroutine(PerformGraphRequestAsync(__feed, __httpMethod, __table));
     }
 
     IEnumerator PerformGraphRequestAsync(string __feed, string __httpMethod, Hashtable __params)
@@ -201,11 +201,12 @@ public class FacebookWeb : FacebookBase
         Debug.Log("BuildUserListt: "+__source);
         object parsed = MiniJSON.JsonDecode( __source );
         
-        if (parsed is ArrayList)
+        ArrayList __result = parsed as ArrayList;
+        if (__result != null)
         {
-            Debug.Log("__result.Count: "+((ArrayList)parsed).Count);
-            for(int i=0; i< ((ArrayList)parsed).Count; i++){
-                Hashtable __entry = ((ArrayList)parsed)[i] as Hashtable;
+            Debug.Log("__result.Count: "+__result.Count);
+            for(int i=0; i< __result.Count; i++){
+                Hashtable __entry = __result[i] as Hashtable;
                 
                 if(__entry != null){
                     string __str_me = __entry.ContainsKey("me") ? __entry["me"].ToString() : string.Empty;

@@ -145,10 +145,10 @@ public class FacebookiOSDevice : FacebookBase {
 		object jsonResult = MiniJSON.JsonDecode(__source);
 		
 		// We expect an ArrayList as a result
-		ArrayList dict = jsonResult as ArrayList;
-		if (dict != null) {
-			for (int i = 0; i < dict.Count; i++) {
-				Hashtable friend = dict[i] as Hashtable;
+		ArrayList list = jsonResult as ArrayList;
+		if (list != null) {
+			for (int i = 0; i < list.Count; i++) {
+				Hashtable friend = list[i] as Hashtable;
 				if (friend != null) {
 					string me = friend.ContainsKey("me") ? friend["me"].ToString() : string.Empty;
 					string id = friend.ContainsKey("uid") ? friend["uid"].ToString() : string.Empty;

@@ -20,7 +20,7 @@ public static class TutorialLogic
 		EventDispatcher.Instance.AddHandler("BallBounce", OnBallBounce);
 	}
 	
-	public static void OnRightBallRequested(string __eventIndex, object __param)
+	public static void OnRightBallRequested(string __event, object __param)
 	{
 		if (step == 6) // 2 balls introduced
 		{
@@ -30,7 +30,7 @@ public static class TutorialLogic
 		}
 	}
 	
-	public static void OnBallSpawned(string __eventIndex, object __param)
+	public static void OnBallSpawned(string __event, object __param)
 	{
 		GUILogic.HideGreenTutorialKeys();
 		TutorialText.Instance.Hide();
@@ -41,11 +41,11 @@ public static class TutorialLogic
 		}
 	}
 	
-	public static void OnBallBounce(string __eventIndex, object __param)
+	public static void OnBallBounce(string __event, object __param)
 	{
 	}
 	
-	public static void OnBallDown(string __eventIndex, object __param)
+	public static void OnBallDown(string __event, object __param)
 	{
 		Ball __ball = __param as Ball;
 		
