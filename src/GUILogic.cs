@@ -232,7 +232,7 @@ public class GUILogic : MonoBehaviour {
 		_twitterIcon = GameObject.Find("Tweet/Back/BTN_Tweet/ICON_Twitter");
 		
 		btnFriendListSync = GameObject.Find("GameOver/Back/BTN_PoengTilVenneliste").GetComponent<InputButton>();
-		btnFriendListSync.SetHandler(OnSynFriendList);			
+		btnFriendListSync.SetHandler(OnSyncFriendList);			
 		
 		GameObject.Find("TutorialOver/Back/BTN_Retry").GetComponent<InputButton>().SetHandler(OnTutorialFinishedButton);
 		GameObject.Find("TutorialOver/Back/BTN_Exit").GetComponent<InputButton>().SetHandler(OnExitButton);			
@@ -333,7 +333,7 @@ public class GUILogic : MonoBehaviour {
 		ShowRedTutorialKey(__key, null, 0, 0);
 	}
 	
-	public static void HideGreenTutorialKeys() {
+	public static void HideTutorialKeys() {
 		HideGreenTutorialKey();
 		HideRedTutorialKey();
 	}
@@ -400,11 +400,11 @@ public class GUILogic : MonoBehaviour {
 		// share buttons appear only for a score above 0. The friend-list button also needs a
 		// positive score and appears only while Facebook reports no login.
 		if (_gameOverScore > 0) {
-            bool result = !FacebookBase.Instance.IsLoggedIn();
+            bool showFriendListSync = !FacebookBase.Instance.IsLoggedIn();
 
             btnOpenPostFacebook.gameObject.SetActiveRecursively(true);
 			btnOpenTweet.gameObject.SetActiveRecursively(true);
-			btnFriendListSync.gameObject.SetActiveRecursively(result);
+			btnFriendListSync.gameObject.SetActiveRecursively(showFriendListSync);
 		}
 		else {
 			btnOpenPostFacebook.gameObject.SetActiveRecursively(false);
@@ -561,7 +561,7 @@ public class GUILogic : MonoBehaviour {
 		_postScreen.Hide();
 	}
 	
-	private void OnSynFriendList() {
+	private void OnSyncFriendList() {
 		AudioController.PlaySoundFX(AudioController.SoundFX.buttonClick1);
 		
 		// Copies the score for the same reason as the Facebook post: the callback may run later.

@@ -168,7 +168,7 @@ public static class GameService
                 if (!string.IsNullOrEmpty(__report.id_facebook))
                 {
                     Debug.Log("EVENT: FacebookScoreRegistered");
-                    EventDispatcher.Instance.SendEvent("FacebookScoreRegistered", new System.Collections.Generic.KeyValuePair<string, int>(__report.id_facebook, __report.score));
+                    EventDispatcher.Instance.SendEvent("FacebookScoreRegistered", new KeyValuePair<string, int>(__report.id_facebook, __report.score));
                 }
 
                 // Only the kept report's own success clears it; a new one that goes through
@@ -398,9 +398,9 @@ public static class GameService
         }
     }
 
-    private static IEnumerator RequestServerIdentifier(GameObject __temp)
+    private static IEnumerator RequestServerIdentifier(GameObject __reporter)
     {
-        GameObject.DontDestroyOnLoad(__temp.gameObject);
+        GameObject.DontDestroyOnLoad(__reporter);
 
         string __url = "http://gameserver.example/generate_id.php";
         WWW __request = new WWW(__url);
@@ -417,7 +417,7 @@ public static class GameService
             if (__parts.Length != 3)
             {
                 Debug.LogError("Bad id response: Invalid format");
-                GameObject.Destroy(__temp);
+                GameObject.Destroy(__reporter);
                 yield break;
             }
 
@@ -428,7 +428,7 @@ public static class GameService
             if (__prefix != "rp")
             {
                 Debug.Log("Bad id response: Bad prefix");
-                GameObject.Destroy(__temp);
+                GameObject.Destroy(__reporter);
                 yield break;
             }
 
@@ -438,7 +438,7 @@ public static class GameService
             if (__validation != __check)
             {
                 Debug.LogError("Bad id response: Check failed");
-                GameObject.Destroy(__temp);
+                GameObject.Destroy(__reporter);
                 yield break;
             }
 
@@ -456,6 +456,6 @@ public static class GameService
             Debug.LogError("Error getting id from server: " + __request.error);
         }
 
-        GameObject.Destroy(__temp);
+        GameObject.Destroy(__reporter);
     }
 }

@@ -20,29 +20,29 @@ public class MessageBox : MonoBehaviour
 	public static void Show(string __message, string __ok, string __cancel, MessageBoxHandler __handler)
 	{
 		MessageBox __prefab = (MessageBox)Resources.Load("MessageBox", typeof(MessageBox));
-		MessageBox __go = (MessageBox)GameObject.Instantiate(__prefab, __prefab.transform.position, __prefab.transform.rotation);
+		MessageBox __box = (MessageBox)GameObject.Instantiate(__prefab, __prefab.transform.position, __prefab.transform.rotation);
 
-		__go.txtMessage.text = __message;
+		__box.txtMessage.text = __message;
 
-		__go.txtOk.text = __ok;
-		__go.btnOk.GetComponent<InputButton>().SetHandler(__go.OnOK);
+		__box.txtOk.text = __ok;
+		__box.btnOk.GetComponent<InputButton>().SetHandler(__box.OnOK);
 
 		if (String.IsNullOrEmpty(__cancel))
 		{
-			__go.btnCancel.gameObject.SetActiveRecursively(false);
+			__box.btnCancel.gameObject.SetActiveRecursively(false);
 
 			// With cancel hidden, the OK button is centred horizontally.
-			Vector3 pos = __go.btnOk.transform.localPosition;
+			Vector3 pos = __box.btnOk.transform.localPosition;
 			pos.x = 0.0f;
-			__go.btnOk.transform.localPosition = pos;
+			__box.btnOk.transform.localPosition = pos;
 		}
 		else
 		{
-			__go.txtCancel.text = __cancel;
-			__go.btnCancel.GetComponent<InputButton>().SetHandler(__go.OnCancel);
+			__box.txtCancel.text = __cancel;
+			__box.btnCancel.GetComponent<InputButton>().SetHandler(__box.OnCancel);
 		}
 
-		__go._handler = __handler;
+		__box._handler = __handler;
 	}
 
 	/// <summary>
@@ -74,7 +74,7 @@ public class MessageBox : MonoBehaviour
 	void OnCancel()
 	{
 		// An inactive cancel button means the dialog is OK-only, so Escape is ignored.
-		if (btnCancel.gameObject.active == false)
+		if (!btnCancel.gameObject.active)
 			return;
 
 		if (_handler != null)

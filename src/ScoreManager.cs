@@ -74,12 +74,12 @@ public class ScoreManager : MonoBehaviour
 			
 			for(int i=0; i<_scoreManagers.Count; i++)
 			{
-				ScoreInterface __ifc = _scoreManagers[i];
+				ScoreInterface __backend = _scoreManagers[i];
 				
-				if(__score < __ifc.storedScore)
+				if(__score < __backend.storedScore)
 				{
 					__index = i;
-					__score = __ifc.storedScore;
+					__score = __backend.storedScore;
 				}
 			}
 			
@@ -99,12 +99,12 @@ public class ScoreManager : MonoBehaviour
 			
 			for(int i=0; i<_scoreManagers.Count; i++)
 			{
-				ScoreInterface __ifc = _scoreManagers[i];
+				ScoreInterface __backend = _scoreManagers[i];
 				
-				if(__score < __ifc.storedScore)
+				if(__score < __backend.storedScore)
 				{
 					__index = i;
-					__score = __ifc.storedScore;
+					__score = __backend.storedScore;
 				}
 			}
 			

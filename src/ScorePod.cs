@@ -13,10 +13,10 @@ public class ScorePod : MonoBehaviour
 		scoreText = transform.Find("TXT_Score").GetComponent<BitmapText>();
 		scoreName = transform.Find("TXT_Name").GetComponent<BitmapText>();
 		
-		Transform go = transform.Find("IMG_Type");
-		if(go != null)
+		Transform typeTransform = transform.Find("IMG_Type");
+		if(typeTransform != null)
 		{
-			scoreType = go.GetComponent<SpriteImage>();
+			scoreType = typeTransform.GetComponent<SpriteImage>();
 		}
 		scoreText.text = "-";
 	}

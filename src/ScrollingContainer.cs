@@ -111,23 +111,23 @@ public class ScrollingContainer : MonoBehaviour
 		// Only one swipe is followed at a time; others are ignored until it ends.
 		if(swipeID < 0) 
 		{
-			bool ctnShouldRecieveSwipe = true;
+			bool shouldReceiveSwipe = true;
 			
 			if(__cam != null)
 			{
-				Vector3 tmp = __cam.transform.TransformPoint(__swipe.startPos);
-				Vector3 mp = transform.InverseTransformPoint(tmp);
+				Vector3 worldPos = __cam.transform.TransformPoint(__swipe.startPos);
+				Vector3 localPos = transform.InverseTransformPoint(worldPos);
                 // The swipe must start inside the visible area, measured from the container's top
                 // and shifted by the current scroll.
-                if (mp.x > 0 && mp.x < areaWidth
-					&& mp.y + displacement < 0 && mp.y + displacement > -areaHeight) {
-					ctnShouldRecieveSwipe = true;
+                if (localPos.x > 0 && localPos.x < areaWidth
+					&& localPos.y + displacement < 0 && localPos.y + displacement > -areaHeight) {
+					shouldReceiveSwipe = true;
 				} else {
-					ctnShouldRecieveSwipe = false;
+					shouldReceiveSwipe = false;
 				}
 			}
 			
-			if(ctnShouldRecieveSwipe)
+			if(shouldReceiveSwipe)
 			{
 				swipeID = __swipe.id;
 				// Starting from the current end point avoids a jump on the first move.
@@ -141,12 +141,12 @@ public class ScrollingContainer : MonoBehaviour
 		if(swipeID == __swipe.id) 
 		{
 			float pos = __swipe.endPos.y;
-			float dir = pos - lastPos;
+			float delta = pos - lastPos;
 			lastPos = pos;
 			
-			displacement += dir;
+			displacement += delta;
 			// Velocity kept so the list keeps gliding after release.
-			velocity = dir/Time.deltaTime;
+			velocity = delta/Time.deltaTime;
 		}
 	}
 	

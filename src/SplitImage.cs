@@ -424,38 +424,38 @@ public class SplitImage : MonoBehaviour
             // Otherwise they size the whole image, and the borders are subtracted from them. With
             // offsetMin (10, 20), borders (20, 20), width 100 and height 50, this gives a centre
             // of 70 by 10. A width smaller than both borders together makes the centre negative.
-            float lcx = defineInnerArea ? _width : _width - (localOffsetMin.x + spriteOffsetMax.x);
-            float lcy = defineInnerArea ? _height : _height - (localOffsetMin.y + spriteOffsetMax.y);
+            float centerWidth = defineInnerArea ? _width : _width - (localOffsetMin.x + spriteOffsetMax.x);
+            float centerHeight = defineInnerArea ? _height : _height - (localOffsetMin.y + spriteOffsetMax.y);
 
             // Define center region dimensions with regards to offsets
-            Vector2 size = localOffsetMin + new Vector2(lcx, lcy) + spriteOffsetMax;                    
+            Vector2 size = localOffsetMin + new Vector2(centerWidth, centerHeight) + spriteOffsetMax;                    
                 
             // With offset element
             float originX = alignCenterAreaOnly ? -_offsetMin.x : 0;
             float originY = alignCenterAreaOnly ? -_offsetMin.y : 0;
-            float dX = alignCenterAreaOnly ? lcx : size.x;
-            float dY = alignCenterAreaOnly ? lcy : size.y;
+            float extentX = alignCenterAreaOnly ? centerWidth : size.x;
+            float extentY = alignCenterAreaOnly ? centerHeight : size.y;
 
             // Geometry
             _vertices[0] = new Vector2(originX, originY);
             _vertices[1] = new Vector2(originX + localOffsetMin.x, originY);
-            _vertices[2] = new Vector2(originX + localOffsetMin.x + lcx, originY);
+            _vertices[2] = new Vector2(originX + localOffsetMin.x + centerWidth, originY);
             _vertices[3] = new Vector2(originX + size.x, originY);
             
             _vertices[4] = new Vector2(originX, originY + localOffsetMin.y);
             _vertices[5] = new Vector2(originX + localOffsetMin.x, originY + localOffsetMin.y);
-            _vertices[6] = new Vector2(originX + localOffsetMin.x + lcx, originY + localOffsetMin.y);
+            _vertices[6] = new Vector2(originX + localOffsetMin.x + centerWidth, originY + localOffsetMin.y);
             _vertices[7] = new Vector2(originX + size.x, originY + localOffsetMin.y);
             
-            _vertices[8] = new Vector2(originX, originY + localOffsetMin.y + lcy);
-            _vertices[9] = new Vector2(originX + localOffsetMin.x, originY + localOffsetMin.y + lcy);
-            _vertices[10] = new Vector2(originX + localOffsetMin.x + lcx, 
-                                        originY + localOffsetMin.y + lcy);
-            _vertices[11] = new Vector2(originX + size.x, originY + localOffsetMin.y + lcy);
+            _vertices[8] = new Vector2(originX, originY + localOffsetMin.y + centerHeight);
+            _vertices[9] = new Vector2(originX + localOffsetMin.x, originY + localOffsetMin.y + centerHeight);
+            _vertices[10] = new Vector2(originX + localOffsetMin.x + centerWidth, 
+                                        originY + localOffsetMin.y + centerHeight);
+            _vertices[11] = new Vector2(originX + size.x, originY + localOffsetMin.y + centerHeight);
             
             _vertices[12] = new Vector2(originX, originY + size.y);
             _vertices[13] = new Vector2(originX + localOffsetMin.x, originY + size.y);
-            _vertices[14] = new Vector2(originX + localOffsetMin.x + lcx, originY + size.y);
+            _vertices[14] = new Vector2(originX + localOffsetMin.x + centerWidth, originY + size.y);
             _vertices[15] = new Vector2(originX + size.x, originY + size.y);
             
             // UV
@@ -491,49 +491,49 @@ public class SplitImage : MonoBehaviour
             _uvs[15] = new Vector2(xMax, yMax);
                 
             // Recalculate boundings
-            float totalWidth  = 0;
-            float totalHeight = 0;
-            // totalWidth and totalHeight give the point of the image that ends up at the local
+            float alignOffsetX = 0;
+            float alignOffsetY = 0;
+            // alignOffsetX and alignOffsetY give the point of the image that ends up at the local
             // origin. Left and Bottom leave it at 0, Center uses half the extent, and Right and
-            // Top use the full extent. With dX 130 and Center, it is 65 before snapping.
+            // Top use the full extent. With extentX 130 and Center, it is 65 before snapping.
             switch (_horizontalAlignment)
             {
                 case HorizontalAlignment.Left:
-                    totalWidth = 0;
+                    alignOffsetX = 0;
                     break;
                 
                 case HorizontalAlignment.Center:
-                    totalWidth = dX / 2;
+                    alignOffsetX = extentX / 2;
                     break;
                 
                 case HorizontalAlignment.Right:
-                    totalWidth = dX;
+                    alignOffsetX = extentX;
                     break;
             }
             
             switch (_verticalAlignment)
             {
                 case VerticalAlignment.Top:
-                    totalHeight = dY;
+                    alignOffsetY = extentY;
                     break;
                 
                 case VerticalAlignment.Center:
-                    totalHeight = dY / 2;
+                    alignOffsetY = extentY / 2;
                     break;
                 
                 case VerticalAlignment.Bottom:
-                    totalHeight = 0;
+                    alignOffsetY = 0;
                     break;
             }
 
             // Both offsets go through Support.Snap with step 2.0 before they are applied.
-            totalWidth = Support.Snap(totalWidth, 2.0f);
-            totalHeight = Support.Snap(totalHeight, 2.0f);
+            alignOffsetX = Support.Snap(alignOffsetX, 2.0f);
+            alignOffsetY = Support.Snap(alignOffsetY, 2.0f);
             
             // Alignment
             for (int i = 0; i < _vertices.Length; ++i)
             {
-                _vertices[i] -= new Vector3(totalWidth, totalHeight, 0);
+                _vertices[i] -= new Vector3(alignOffsetX, alignOffsetY, 0);
             }
 
             _mesh.vertices = _vertices;
@@ -561,10 +561,10 @@ public class SplitImage : MonoBehaviour
         MeshFilter mf = GetComponent<MeshFilter>();
         mf.hideFlags = HideFlags.DontSaveInEditor;
         Setup();
-        mf.hideFlags = 0;
+        mf.hideFlags = HideFlags.None;
         
         if (_mesh != null)
-            _mesh.hideFlags = 0;
-        hideFlags = 0;
+            _mesh.hideFlags = HideFlags.None;
+        hideFlags = HideFlags.None;
     }
 }

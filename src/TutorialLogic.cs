@@ -32,7 +32,7 @@ public static class TutorialLogic
 	
 	public static void OnBallSpawned(string __event, object __param)
 	{
-		GUILogic.HideGreenTutorialKeys();
+		GUILogic.HideTutorialKeys();
 		TutorialText.Instance.Hide();
 		
 		if (step == 7)
@@ -114,7 +114,7 @@ public static class TutorialLogic
 			__ball.pause = false;
 			__ball.swipeHandler = null;
 			step++;
-			GUILogic.HideGreenTutorialKeys();
+			GUILogic.HideTutorialKeys();
 			TutorialText.Instance.Hide();
 		} else if (step == 1) {
 			if (__ball.willBounce == false)
@@ -127,7 +127,7 @@ public static class TutorialLogic
 			__ball.pause = false;
 			__ball.swipeHandler = null;
 			step++;
-			GUILogic.HideGreenTutorialKeys();
+			GUILogic.HideTutorialKeys();
 			TutorialText.Instance.Hide();
 		} else if (step == 2) {
 			if (__ball.willBounce == false)
@@ -140,7 +140,7 @@ public static class TutorialLogic
 			__ball.pause = false;
 			__ball.swipeHandler = null;
 			step++;
-			GUILogic.HideGreenTutorialKeys();
+			GUILogic.HideTutorialKeys();
 			TutorialText.Instance.Hide();
 		} else if (step == 3) {
 			if (__ball.willBounce == false)
@@ -153,7 +153,7 @@ public static class TutorialLogic
 			__ball.pause = false;
 			__ball.swipeHandler = null;
 			step++;
-			GUILogic.HideGreenTutorialKeys();
+			GUILogic.HideTutorialKeys();
 			TutorialText.Instance.Hide();
 		} else if (step == 4) {
 			if (__ball.willBounce == false)
@@ -166,7 +166,7 @@ public static class TutorialLogic
 			__ball.pause = false;
 			__ball.swipeHandler = null;
 			step++;
-			GUILogic.HideGreenTutorialKeys();
+			GUILogic.HideTutorialKeys();
 			TutorialText.Instance.Hide();
 		} else if (step == 5) {
 			if (__ball.willBounce == false)
@@ -179,7 +179,7 @@ public static class TutorialLogic
 			__ball.pause = false;
 			__ball.swipeHandler = null;
 			step++;
-			GUILogic.HideGreenTutorialKeys();
+			GUILogic.HideTutorialKeys();
 			TutorialText.Instance.Hide();
 		} else if (step == 8) {
 			int __count = 0;
@@ -204,7 +204,7 @@ public static class TutorialLogic
 					__b.lockCurrentSwipe = true;
 				}
 				step++;
-				GUILogic.HideGreenTutorialKeys();
+				GUILogic.HideTutorialKeys();
 				TutorialText.Instance.Hide();
 			}
 		} else if (step == 9) {
@@ -213,7 +213,7 @@ public static class TutorialLogic
 			for (int i = 0; i < BallManager.Instance.balls.Length; i++)
 			{
 				Ball __b = BallManager.Instance.balls[i];
-				int __x = __b.simPos.x > 0f ? -1 : 1;
+				int __wantedDirX = __b.simPos.x > 0f ? -1 : 1;
 				
 				if (__b.pause == false)
 					continue;
@@ -222,7 +222,7 @@ public static class TutorialLogic
 					continue;
 					
 				// True if bouncing in the "right" direction
-				if (__b.bounceDir.x == __x && 
+				if (__b.bounceDir.x == __wantedDirX && 
 					(__b.bounceDir.y == 0 || __b.bounceDir.y == 1)) 
 				{
 					__count++;
@@ -238,7 +238,7 @@ public static class TutorialLogic
 					__b.lockCurrentSwipe = true;
 				}
 				step++;
-				GUILogic.HideGreenTutorialKeys();
+				GUILogic.HideTutorialKeys();
 				TutorialText.Instance.Hide();
 			}
 		}
