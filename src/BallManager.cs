@@ -105,9 +105,9 @@ public class BallManager : MonoBehaviour {
 
 		// The flag key carries the version string, so each new version reports once until the
 		// server confirms.
-		int hasReportedVersion = PlayerPrefs.GetInt("RegisteredClientVersion" + "v1.03", 0);
+		int hasReportedVersion = PlayerPrefs.GetInt("RegisteredClientVersion" + Settings.Version, 0);
 		if (hasReportedVersion == 0) // this is the first run with a new client version. Report it to the server.
-			GameService.ReportEvent("version", "v1.03", string.Empty, string.Empty, OnRegisteredClientVersion, "v1.03");
+			GameService.ReportEvent("version", Settings.Version, string.Empty, string.Empty, OnRegisteredClientVersion, Settings.Version);
 	}
 	
 	private void OnRegisteredClientVersion(bool __success, string __passThrough) {

@@ -78,7 +78,7 @@ public abstract class FacebookBase : MonoBehaviour
                     _instance = Support.CreateObject<FacebookAndroidDevice>("_FacebookAndroidDevice");
                 }
 
-                _instance.Init( "YOUR_FACEBOOK_APP_ID" );
+                _instance.Init( Settings.FacebookAppID );
                 DontDestroyOnLoad(_instance.gameObject);
             }
 

@@ -29,8 +29,8 @@ public class KeyBlink : MonoBehaviour {
         while (true)
         {
             yield return new WaitForSeconds(0.25f);
-            renderer.enabled = renderer.enabled ? false : true;
-            _txt.enabled = _txt.enabled ? false : true;
+            renderer.enabled = !renderer.enabled;
+            _txt.enabled = !_txt.enabled;
         }
     }
 }

@@ -159,12 +159,12 @@ public class KeyboardInput : MonoBehaviour
 			// if neither is usable the selection stays put.
 			nextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButton(KeyboardButton.buttonDirection.Up);
 			GameObject secondUpNextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButtonSecondary(KeyboardButton.buttonDirection.Up);
-			if (null != nextButton && nextButton.gameObject.active)
+			if (null != nextButton && nextButton.active)
 			{
 				selectedButton = nextButton;
 				UpdateTargetPosition();
 			}
-			else if (null != secondUpNextButton && secondUpNextButton.gameObject.active)
+			else if (null != secondUpNextButton && secondUpNextButton.active)
 			{
 				selectedButton = secondUpNextButton;
 				UpdateTargetPosition();
@@ -173,12 +173,12 @@ public class KeyboardInput : MonoBehaviour
 		case InputType.DownArrow:
 			nextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButton(KeyboardButton.buttonDirection.Down);
 			GameObject secondDownNextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButtonSecondary(KeyboardButton.buttonDirection.Down);
-			if (null != nextButton && nextButton.gameObject.active)
+			if (null != nextButton && nextButton.active)
 			{
 				selectedButton = nextButton;
 				UpdateTargetPosition();
 			}
-			else if (null != secondDownNextButton && secondDownNextButton.gameObject.active)
+			else if (null != secondDownNextButton && secondDownNextButton.active)
 			{
 				selectedButton = secondDownNextButton;
 				UpdateTargetPosition();
@@ -187,12 +187,12 @@ public class KeyboardInput : MonoBehaviour
 		case InputType.LeftArrow:
 			nextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButton(KeyboardButton.buttonDirection.Left);
 			secondNextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButtonSecondary(KeyboardButton.buttonDirection.Left);
-			if (null != nextButton && nextButton.gameObject.active)
+			if (null != nextButton && nextButton.active)
 			{
 				selectedButton = nextButton;
 				UpdateTargetPosition();
 			}
-			else if (null != secondNextButton && secondNextButton.gameObject.active)
+			else if (null != secondNextButton && secondNextButton.active)
 			{
 				selectedButton = secondNextButton;
 				UpdateTargetPosition();
@@ -201,12 +201,12 @@ public class KeyboardInput : MonoBehaviour
 		case InputType.RigthArrow:
 			nextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButton(KeyboardButton.buttonDirection.Rigth);
 			secondNextButton = selectedButton.GetComponent<KeyboardButton>().GetNextButtonSecondary(KeyboardButton.buttonDirection.Rigth);	
-			if (null != nextButton && nextButton.gameObject.active)
+			if (null != nextButton && nextButton.active)
 			{
 				selectedButton = nextButton;
 				UpdateTargetPosition();
 			}
-			else if (null != secondNextButton && secondNextButton.gameObject.active)
+			else if (null != secondNextButton && secondNextButton.active)
 			{
 				selectedButton = secondNextButton;
 				UpdateTargetPosition();

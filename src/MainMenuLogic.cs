@@ -221,15 +221,14 @@ public class MainMenuLogic : MonoBehaviour
 		_btnSosial = Support.FindObjectOfType<Hideable>("BTN_Sosial");
 		_gamecenterPod = Support.FindObjectOfType<Hideable>("POD_GameCenter");
 
-		bool activeState = false;
 		// The GameCenter pod starts inactive until OpenGameCenterPod shows it.
-		_gamecenterPod.gameObject.SetActiveRecursively(activeState);
+		_gamecenterPod.gameObject.SetActiveRecursively(false);
 		_facebookStatusText = Support.FindObjectOfType<BitmapText>("TXT_Facebook");
 		_twitterStatusText = Support.FindObjectOfType<BitmapText>("TXT_Twitter");
 		_closeSocialText = Support.FindObjectOfType<BitmapText>("TXT_Sosial");
 
 		BitmapText txtVersion = Support.FindObjectOfType<BitmapText>("TXT_Version");
-		txtVersion.text = "v1.03";
+		txtVersion.text = Settings.Version;
 	}
 
 	/// <summary>
@@ -282,7 +281,7 @@ public class MainMenuLogic : MonoBehaviour
 		}
 
 		bool twitterStatus = TwitterBase.Instance.IsLoggedIn();
-		if (twitterStatus == true)
+		if (twitterStatus)
 		{
 			_twitterStatusText.text = "Logg ut";
 		}
@@ -292,7 +291,7 @@ public class MainMenuLogic : MonoBehaviour
 		}
 
 		// Handle menu exit
-		if (InputProxy.GetKeyDown(KeyCode.Escape) == true)
+		if (InputProxy.GetKeyDown(KeyCode.Escape))
 		{
 			Application.Quit();
 		}

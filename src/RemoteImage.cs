@@ -32,7 +32,7 @@ public class RemoteImage : MonoBehaviour
 			
 			if(string.IsNullOrEmpty(__request.error))
 			{	
-				Texture2D __tex = __request.texture as Texture2D;
+				Texture2D __tex = __request.texture;
 	
 				// renderer.material makes a per-object copy of the material, so other objects keep
 				// their texture.

@@ -39,8 +39,8 @@ public class TwitterAndroidDevice : TwitterBase {
 			Debug.Log("Twitter not initialized, delaying Login automatically");
 			_doLogInOnInit = true;
 			TwitterAndroid.init(
-				"YOUR_TWITTER_CONSUMER_KEY",
-				"YOUR_TWITTER_CONSUMER_SECRET");
+				Settings.TwitterConsumerKey,
+				Settings.TwitterConsumerSecret);
 		} else {
 			TwitterAndroid.showLoginDialog();
 		}

@@ -27,8 +27,8 @@ public class TwitteriOSDevice : TwitterBase {
 		SocialNetworkingManager.twitterPostFailed += OnPostFailed;
 		
 		TwitterBinding.init(
-			"YOUR_TWITTER_CONSUMER_KEY",
-			"YOUR_TWITTER_CONSUMER_SECRET");
+			Settings.TwitterConsumerKey,
+			Settings.TwitterConsumerSecret);
 		
 		_initialized = true;
 	}
